@@ -1,0 +1,77 @@
+using System;
+using System.Collections;
+using Microsoft.Office.Interop.Outlook;
+using Outlook = Microsoft.Office.Interop.Outlook;
+
+
+namespace WelveVex
+{
+	#region EventListenerClass
+
+	/// <summary>
+	/// Class to monitor for Outlook being closed
+	/// </summary>
+	public class EventListener
+	{
+		private Microsoft.Office.Interop.Outlook.Application application;
+		private Microsoft.Office.Interop.Outlook.Explorers explorers;
+		private Microsoft.Office.Interop.Outlook.Inspectors inspectors;
+		private ArrayList eventSinks;
+
+		public delegate void Shutdown();
+		private Shutdown shutdownHandlerDelegate;
+
+		/// <summary>
+		/// Called when the close event for an explorer is called
+		/// </summary>
+		public void Explorer_Close()
+		{
+			Log.Add("EventListener:Explorer_Close()",LogLevels.DetailedDebug);
+			Log.Flush();
+			int explorerCount = application.Explorers.Count;
+			int inspectorCount = application.Inspectors.Count;
+			if ((explorerCount <= 1) && (inspectorCount == 0) ) 
+			{
+				HandleShutdown();
+			}
+		}
+
+		public void Inspector_Close()
+		{
+			Log.Add("EventListener:Inspector_Close()",LogLevels.DetailedDebug);
+			Log.Flush();
+			int sink_count = eventSinks.Count;
+			int explorerCount = application.Explorers.Count;
+			int inspectorCount = application.Inspectors.Count;
+			if ((explorerCount == 0) && (inspectorCount <= 1) )
+			{
+				HandleShutdown();
+			}
+		}
+
+		/// <summary>
+		/// Does the work for the various close methods. Cleans up and issues the shutdown callback.
+		/// </summary>
+		private void HandleShutdown()
+		{
+			Log.Add("EventListener:HandleShutdown()",LogLevels.DetailedDebug);
+			Log.Flush();
+
+			// do cleanup work
+			application = null;
+			explorers = null;
+			inspectors = null;
+
+			eventSinks.Clear();
+			eventSinks = null;
+
+			System.GC.Collect();
+			System.GC.WaitForPendingFinalizers();
+
+			// cleanup done, so issue shutdown callback
+			shutdownHandlerDelegate();
+		}
+
+	}
+	#endregion
+}
