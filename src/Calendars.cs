@@ -263,9 +263,9 @@ namespace WelveVex
                                 conflict.SetMessage("A new appointment in ZallaLio is similar to one or more appointment in Outlook. Please choose which to use.");
                                 conflict.CreateControl();
                                 conflict.ShowDialog(conflictOwner);
-                                // Error means the dialog was dismissed; the appointment is left
-                                // unmapped and will come up again on the next sync.
-                                if (conflict.Result == ConflictResult.Error) { continue; }
+                                // Skip, or a dismissed dialog, leaves the appointment unmapped; it
+                                // will come up again on the next sync.
+                                if (conflict.Result == ConflictResult.Skip) { continue; }
                                 create = conflict.Result == ConflictResult.New;
                                 import = conflict.Result == ConflictResult.Import;
                                 selected = conflict.SelectedCal;

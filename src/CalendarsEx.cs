@@ -209,10 +209,10 @@ namespace WelveVex
                                 conflict.CreateControl();
                                 conflict.ShowDialog(conflictOwner);
 
-                                // Pending leaves this server item unmapped and its Outlook
+                                // Skip leaves this server item unmapped and its Outlook
                                 // candidates in outlookMap. Pass 2 will then upload those
                                 // candidates as new items.
-                                if (conflict.Result == ConflictResult.Pending)
+                                if (conflict.Result == ConflictResult.Skip)
                                     continue;
 
                                 isNew = conflict.Result == ConflictResult.New;

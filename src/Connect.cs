@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using Extensibility;
 using Microsoft.Office.Interop.Outlook;
+using Application = Microsoft.Office.Interop.Outlook.Application;
 namespace WelveVex
 {
 	/// <summary>
@@ -56,6 +57,12 @@ namespace WelveVex
 		#endregion
 		#region IDTExtensibility2 Members
 
+		public void OnConnection(object application, Extensibility.ext_ConnectMode connectMode, object addInInst, ref System.Array custom)
+		{
+			applicationObject = (Application)application;
+			eventListener = new EventListener(applicationObject, new EventListener.Shutdown(this.Shutdown));
+		}
+
 		public void OnDisconnection(Extensibility.ext_DisconnectMode disconnectMode, ref System.Array custom) 
 		{
             Log.Add("Connect:OnDisconnection()", LogLevels.DetailedDebug);
@@ -79,6 +86,7 @@ namespace WelveVex
             // explorer is only reliably available once startup completes.
             OfficeUI.CreateBar(applicationObject.ActiveExplorer());
             Events.RegisterEvents(applicationObject.ActiveExplorer());
+            SyncronizeManager.Current.OnStartup();
 		}
 		
 		public void OnBeginShutdown(ref System.Array custom)

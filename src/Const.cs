@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using Extensibility;
 using Microsoft.Office.Interop.Outlook;
-using EvbeDex.Web.Services;
 #endregion
 
 namespace WelveVex

@@ -22,6 +22,46 @@ namespace WelveVex
 		private Shutdown shutdownHandlerDelegate;
 
 		/// <summary>
+		/// Listens to the Close of every explorer and inspector, those open now and those opened
+		/// later; an appointment's inspector also gets the availability bar.
+		/// </summary>
+		public EventListener(Microsoft.Office.Interop.Outlook.Application application, Shutdown shutdownHandler)
+		{
+			this.application = application;
+			this.shutdownHandlerDelegate = shutdownHandler;
+			eventSinks = new ArrayList();
+			explorers = application.Explorers;
+			inspectors = application.Inspectors;
+			explorers.NewExplorer += new ExplorersEvents_NewExplorerEventHandler(Explorers_NewExplorer);
+			inspectors.NewInspector += new InspectorsEvents_NewInspectorEventHandler(Inspectors_NewInspector);
+			for (int i = 1; i <= explorers.Count; i++)
+			{
+				Explorers_NewExplorer(explorers[i]);
+			}
+			for (int i = 1; i <= inspectors.Count; i++)
+			{
+				Inspectors_NewInspector(inspectors[i]);
+			}
+		}
+
+		private void Explorers_NewExplorer(Explorer explorer)
+		{
+			((ExplorerEvents_10_Event)explorer).Close += new ExplorerEvents_10_CloseEventHandler(Explorer_Close);
+			eventSinks.Add(explorer);
+		}
+
+		private void Inspectors_NewInspector(Inspector inspector)
+		{
+			((InspectorEvents_10_Event)inspector).Close += new InspectorEvents_10_CloseEventHandler(Inspector_Close);
+			eventSinks.Add(inspector);
+			if (inspector.CurrentItem is AppointmentItem)
+			{
+				OfficeUI.CreateInspectorMenu(inspector);
+				Events.RegisterInspectorEvents(inspector);
+			}
+		}
+
+		/// <summary>
 		/// Called when the close event for an explorer is called
 		/// </summary>
 		public void Explorer_Close()

@@ -223,7 +223,7 @@ namespace WelveVex
                 c.CreateControl();
                 c.ShowDialog();
                 // A skipped note gets no map and is offered again on the next run.
-                if (c.Result == ConflictResult.Skipped)
+                if (c.Result == ConflictResult.Skip)
                 {
                   continue;
                 }

@@ -4,7 +4,7 @@ using System.Windows.Forms.Design;
 using System.Collections;
 
 
-namespace Gui.Wizard
+namespace WelveVex.Gui.Wizard
 {
 	public class InfoContainerDesigner : ParentControlDesigner
 	{

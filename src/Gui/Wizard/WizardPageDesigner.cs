@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel.Design;
 using System.Windows.Forms.Design;
 
-namespace Gui.Wizard
+namespace WelveVex.Gui.Wizard
 {
 	/// <summary>
 	/// Designer for pages of the wizard.  It allows the user to delete the page from the design view.
