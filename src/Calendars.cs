@@ -185,9 +185,9 @@ namespace WelveVex
                                             UpdateSMCalendarWithOL(cm.Guid, ci_outlook, ci_outlookhash, gmap);
                                         }
                                     }
-                                    // Skips the clean-up at the end of the loop body, so the
-                                    // Outlook item stays in the table and is looked at again in
-                                    // the second pass.
+                                    // Handled here, so the second pass must not take it for a
+                                    // server deletion.
+                                    oItems_ht.Remove(gmap.OutlookGuid);
                                     continue;
                                 }
                                 else

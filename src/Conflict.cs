@@ -131,11 +131,13 @@ namespace WelveVex
 			_first = NewList(new Point(8, 70));
 			_other = NewList(new Point(308, 70));
 			_keepFirst = new RadioButton();
+			_keepFirst.Name = "ExportRadio";
 			_keepFirst.Text = "Keep the ZallaLio version";
 			_keepFirst.Checked = true;
 			_keepFirst.Location = new Point(8, 336);
 			_keepFirst.Size = new Size(284, 24);
 			_keepOther = new RadioButton();
+			_keepOther.Name = "ImportRadio";
 			_keepOther.Text = "Keep the Outlook version";
 			_keepOther.Location = new Point(308, 336);
 			_keepOther.Size = new Size(284, 24);

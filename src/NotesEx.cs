@@ -133,6 +133,8 @@ namespace WelveVex
                     }
                   }
 
+                  // Handled here, so the second pass must not take it for a server deletion.
+                  outlookitems.Remove(gmap.OutlookGuid);
                   continue;
                 }
 
@@ -569,8 +571,9 @@ namespace WelveVex
       NoteItem ni = new NoteItem();
       ni.guid = item.EntryID;
       ni.body = item.Body;
-      // Drops the two-letter enum prefix. For example, olYellow becomes "Yellow".
-      ni.color = item.Color.ToString().Remove(0, 2);
+      // Drops the two-letter enum prefix and lowercases the rest, as NoteItemtoOutlookItem reads
+      // it. For example, olYellow becomes "yellow".
+      ni.color = item.Color.ToString().Remove(0, 2).ToLower();
       ni.categories = item.Categories;
       return ni;
     }

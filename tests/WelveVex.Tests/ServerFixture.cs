@@ -8,7 +8,7 @@ namespace WelveVex.Tests
 {
 	/// <summary>
 	/// Starts the server stand-in twice on this machine: the newer server (default version) and
-	/// an older one (3.1.2000). Their users are those of stubs/ZallaLioServer/users.txt.
+	/// an older one (3.1.2000), each with the users of the tests' users.txt.
 	/// </summary>
 	public class ServerFixture : IDisposable
 	{
@@ -34,7 +34,7 @@ namespace WelveVex.Tests
 		private static Process Start(string port, string version)
 		{
 			string dll = Path.Combine(Root, "stubs", "ZallaLioServer", "bin", "Debug", "net10.0", "ZallaLioServer.dll");
-			ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\" --Port " + port + (version == null ? "" : " --Version " + version));
+			ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\" --Users \"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.txt") + "\" --Port " + port + (version == null ? "" : " --Version " + version));
 			info.UseShellExecute = false;
 			info.RedirectStandardOutput = true;
 			Process process = Process.Start(info);

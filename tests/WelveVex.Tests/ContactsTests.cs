@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using Microsoft.Office.Interop.Outlook;
+using Xunit;
+using OutlookContact = Microsoft.Office.Interop.Outlook.ContactItem;
+
+namespace WelveVex.Tests
+{
+	[Collection("Server")]
+	public class ContactsTests
+	{
+		private static OutlookContact AddContact(Microsoft.Office.Interop.Outlook.Application outlook, string first, string last)
+		{
+			OutlookContact contact = (OutlookContact)outlook.CreateItem(OlItemType.olContactItem);
+			contact.FirstName = first;
+			contact.LastName = last;
+			contact.FullName = first + " " + last;
+			contact.FileAs = last + ", " + first;
+			contact.Email1Address = first.ToLower() + "@example.org";
+			contact.HomeAddressStreet = "1 " + last + " Street";
+			contact.HomeAddressCity = "Springfield";
+			contact.MobileTelephoneNumber = "+1 555 0100";
+			contact.Birthday = new DateTime(1980, 5, 17);
+			contact.Save();
+			return contact;
+		}
+
+		private static OutlookContact Find(Microsoft.Office.Interop.Outlook.Application outlook, string first)
+		{
+			return SyncHarness.Items<OutlookContact>(outlook, OlDefaultFolders.olFolderContacts).SingleOrDefault(c => c.FirstName == first);
+		}
+
+		/// <summary>
+		/// Two Outlook stores on one server account: new, changed and deleted contacts on either
+		/// side reach the other, and a run with no change changes nothing.
+		/// </summary>
+		[Theory]
+		[InlineData(ServerFixture.NewUrl, "alice@example.com")]
+		[InlineData(ServerFixture.OldUrl, "alice@example.com")]
+		public void ContactsGoBothWays(string url, string user)
+		{
+			Microsoft.Office.Interop.Outlook.Application desk = SyncHarness.NewOutlook();
+			Microsoft.Office.Interop.Outlook.Application laptop = SyncHarness.NewOutlook();
+			SyncInfo deskAccount = SyncHarness.Account(desk, url, user);
+			SyncInfo laptopAccount = SyncHarness.Account(laptop, url, user);
+			AddContact(desk, "Ann", "Archer");
+			AddContact(desk, "Ben", "Baker");
+			AddContact(laptop, "Cid", "Cooper");
+
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
+			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
+			Assert.Equal(new[] { "Ann", "Ben", "Cid" }, SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Select(c => c.FirstName).OrderBy(n => n));
+			Assert.Equal(new[] { "Ann", "Ben", "Cid" }, SyncHarness.Items<OutlookContact>(laptop, OlDefaultFolders.olFolderContacts).Select(c => c.FirstName).OrderBy(n => n));
+			Assert.Equal(new DateTime(1980, 5, 17), Find(laptop, "Ann").Birthday);
+			Assert.Equal("1 Cooper Street", Find(desk, "Cid").HomeAddressStreet);
+
+			Find(desk, "Ann").MobileTelephoneNumber = "+1 555 0199";
+			Find(desk, "Ben").Delete();
+			Find(laptop, "Cid").JobTitle = "Pilot";
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
+			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
+			Assert.Equal("+1 555 0199", Find(laptop, "Ann").MobileTelephoneNumber);
+			Assert.Null(Find(laptop, "Ben"));
+			Assert.Equal("Pilot", Find(desk, "Cid").JobTitle);
+
+			string before = string.Join(",", SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Select(c => c.EntryID));
+			using (ConflictAnswerer answerer = new ConflictAnswerer("OK", false))
+			{
+				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
+				SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
+				Assert.Equal(0, answerer.Count);
+			}
+			Assert.Equal(before, string.Join(",", SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Select(c => c.EntryID)));
+			Assert.Equal(2, SyncHarness.Items<OutlookContact>(laptop, OlDefaultFolders.olFolderContacts).Length);
+		}
+	
+		/// <summary>
+		/// A contact changed on both sides brings up the Conflict dialog; keeping the Outlook copy
+		/// sends it to the server. A new server contact like an Outlook one asks again; New keeps
+		/// both.
+		/// </summary>
+		[Fact]
+		public void ConflictAnswersAreApplied()
+		{
+			Microsoft.Office.Interop.Outlook.Application desk = SyncHarness.NewOutlook();
+			Microsoft.Office.Interop.Outlook.Application laptop = SyncHarness.NewOutlook();
+			SyncInfo deskAccount = SyncHarness.Account(desk, ServerFixture.NewUrl, "bob@example.com");
+			SyncInfo laptopAccount = SyncHarness.Account(laptop, ServerFixture.NewUrl, "bob@example.com");
+			AddContact(desk, "Eve", "Evans");
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
+			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
+
+			Find(desk, "Eve").JobTitle = "Desk title";
+			Find(laptop, "Eve").JobTitle = "Laptop title";
+			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
+			using (ConflictAnswerer answerer = new ConflictAnswerer("OK", true))
+			{
+				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
+				Assert.Equal(1, answerer.Count);
+			}
+			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
+			Assert.Equal("Desk title", Find(laptop, "Eve").JobTitle);
+
+			AddContact(laptop, "Fay", "Fisher");
+			AddContact(desk, "Fay", "Fisher").HomeTelephoneNumber = "+1 555 0123";
+			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
+			using (ConflictAnswerer answerer = new ConflictAnswerer("New", false))
+			{
+				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
+				Assert.Equal(1, answerer.Count);
+			}
+			Assert.Equal(2, SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Count(c => c.FirstName == "Fay"));
+		}
+	}
+}
