@@ -70,20 +70,20 @@ namespace WelveVex.Tests
 			Find(desk, "Review").Body = "Desk notes";
 			Find(laptop, "Review").Body = "Laptop notes";
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Calendar);
-			using (ConflictAnswerer answerer = new ConflictAnswerer("OK", true))
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Calendar);
-				Assert.Equal(1, answerer.Count);
+				Assert.Equal(1, answerer.Seen.Count);
 			}
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Calendar);
 			Assert.Equal("Desk notes", Find(desk, "Review").Body);
 			Assert.Equal("Desk notes", Find(laptop, "Review").Body);
 
 			string before = string.Join(",", SyncHarness.Items<AppointmentItem>(desk, OlDefaultFolders.olFolderCalendar).Select(a => a.EntryID));
-			using (ConflictAnswerer answerer = new ConflictAnswerer("OK", false))
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Calendar);
-				Assert.Equal(0, answerer.Count);
+				Assert.Equal(0, answerer.Seen.Count);
 			}
 			Assert.Equal(before, string.Join(",", SyncHarness.Items<AppointmentItem>(desk, OlDefaultFolders.olFolderCalendar).Select(a => a.EntryID)));
 		}

@@ -66,11 +66,11 @@ namespace WelveVex.Tests
 			Assert.Equal("Pilot", Find(desk, "Cid").JobTitle);
 
 			string before = string.Join(",", SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Select(c => c.EntryID));
-			using (ConflictAnswerer answerer = new ConflictAnswerer("OK", false))
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
 				SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
-				Assert.Equal(0, answerer.Count);
+				Assert.Equal(0, answerer.Seen.Count);
 			}
 			Assert.Equal(before, string.Join(",", SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Select(c => c.EntryID)));
 			Assert.Equal(2, SyncHarness.Items<OutlookContact>(laptop, OlDefaultFolders.olFolderContacts).Length);
@@ -95,10 +95,10 @@ namespace WelveVex.Tests
 			Find(desk, "Eve").JobTitle = "Desk title";
 			Find(laptop, "Eve").JobTitle = "Laptop title";
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
-			using (ConflictAnswerer answerer = new ConflictAnswerer("OK", true))
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
-				Assert.Equal(1, answerer.Count);
+				Assert.Equal(1, answerer.Seen.Count);
 			}
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
 			Assert.Equal("Desk title", Find(laptop, "Eve").JobTitle);
@@ -106,10 +106,10 @@ namespace WelveVex.Tests
 			AddContact(laptop, "Fay", "Fisher");
 			AddContact(desk, "Fay", "Fisher").HomeTelephoneNumber = "+1 555 0123";
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
-			using (ConflictAnswerer answerer = new ConflictAnswerer("New", false))
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("New", false))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
-				Assert.Equal(1, answerer.Count);
+				Assert.Equal(1, answerer.Seen.Count);
 			}
 			Assert.Equal(2, SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Count(c => c.FirstName == "Fay"));
 		}

@@ -4,6 +4,9 @@ using System.IO;
 using System.Threading;
 using Xunit;
 
+// The tests share the add-in's static state (the log, the bar, the accounts) and one display.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WelveVex.Tests
 {
 	/// <summary>

@@ -80,25 +80,26 @@ namespace WelveVex.Tests
 	}
 
 	/// <summary>
-	/// Answers each Conflict dialog that opens while it is in scope, as a person pressing its
-	/// buttons would, and counts them.
+	/// While in scope, hands each window that shows to the handler, as a person at the screen
+	/// would meet it, until the handler has dealt with it (returns true); Seen lists their titles.
 	/// </summary>
-	public sealed class ConflictAnswerer : IDisposable
+	public sealed class FormWatcher : IDisposable
 	{
 		private readonly Timer _timer = new Timer();
+		private readonly System.Collections.Generic.List<Form> _handled = new System.Collections.Generic.List<Form>();
 
-		public ConflictAnswerer(string button, bool keepOther)
+		public FormWatcher(Func<Form, bool> handle)
 		{
+			Seen = new System.Collections.Generic.List<string>();
 			_timer.Interval = 100;
 			_timer.Tick += delegate
 			{
 				foreach (Form form in System.Windows.Forms.Application.OpenForms)
 				{
-					if (form is Conflict && form.Visible)
+					if (form.Visible && !_handled.Contains(form) && handle(form))
 					{
-						Count++;
-						((RadioButton)form.Controls["ImportRadio"]).Checked = keepOther;
-						((Button)form.Controls[button + "Button"]).PerformClick();
+						_handled.Add(form);
+						Seen.Add(form.Text);
 						break;
 					}
 				}
@@ -106,7 +107,40 @@ namespace WelveVex.Tests
 			_timer.Start();
 		}
 
-		public int Count { get; private set; }
+		public System.Collections.Generic.List<string> Seen { get; private set; }
+
+		/// <summary>
+		/// Answers each Conflict dialog by its radio buttons and the named button.
+		/// </summary>
+		public static FormWatcher AnswerConflicts(string button, bool keepOther)
+		{
+			return new FormWatcher(form =>
+			{
+				if (!(form is Conflict))
+				{
+					return false;
+				}
+				((RadioButton)form.Controls["ImportRadio"]).Checked = keepOther;
+				((Button)form.Controls[button + "Button"]).PerformClick();
+				return true;
+			});
+		}
+
+		/// <summary>
+		/// Presses the button of that caption in the window, a message box among them.
+		/// </summary>
+		public static bool Press(Form form, string caption)
+		{
+			foreach (Control control in form.Controls)
+			{
+				if (control is Button && control.Text.Replace("&", "") == caption)
+				{
+					((Button)control).PerformClick();
+					return true;
+				}
+			}
+			return false;
+		}
 
 		public void Dispose()
 		{

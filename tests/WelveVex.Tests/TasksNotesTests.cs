@@ -75,20 +75,20 @@ namespace WelveVex.Tests
 			FindTask(desk, "Garden").Body = "Desk notes";
 			FindTask(laptop, "Garden").Body = "Laptop notes";
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Task);
-			using (ConflictAnswerer answerer = new ConflictAnswerer("OK", true))
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Task);
-				Assert.Equal(1, answerer.Count);
+				Assert.Equal(1, answerer.Seen.Count);
 			}
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Task);
 			Assert.Equal("Desk notes", FindTask(desk, "Garden").Body);
 			Assert.Equal("Desk notes", FindTask(laptop, "Garden").Body);
 
 			string before = string.Join(",", SyncHarness.Items<OutlookTask>(desk, OlDefaultFolders.olFolderTasks).Select(t => t.EntryID));
-			using (ConflictAnswerer answerer = new ConflictAnswerer("OK", false))
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Task);
-				Assert.Equal(0, answerer.Count);
+				Assert.Equal(0, answerer.Seen.Count);
 			}
 			Assert.Equal(before, string.Join(",", SyncHarness.Items<OutlookTask>(desk, OlDefaultFolders.olFolderTasks).Select(t => t.EntryID)));
 		}
@@ -120,10 +120,10 @@ namespace WelveVex.Tests
 			copy.Color = OlNoteColor.olPink;
 			note.Body = "Buy oat milk";
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Note);
-			using (ConflictAnswerer answerer = new ConflictAnswerer("OK", false))
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Note);
-				Assert.Equal(1, answerer.Count);
+				Assert.Equal(1, answerer.Seen.Count);
 			}
 			OutlookNote result = SyncHarness.Items<OutlookNote>(desk, OlDefaultFolders.olFolderNotes).Single();
 			Assert.Equal(OlNoteColor.olPink, result.Color);
