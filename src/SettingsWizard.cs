@@ -560,7 +560,7 @@ namespace WelveVex
       // 
       // LoggingCheck
       // 
-      this.LoggingCheck.Location = new System.Drawing.Point(8, 312);
+      this.LoggingCheck.Location = new System.Drawing.Point(384, 200);
       this.LoggingCheck.Name = "LoggingCheck";
       this.LoggingCheck.TabIndex = 5;
       this.LoggingCheck.Text = "Enable Logging";

@@ -25,7 +25,7 @@ namespace WelveVex
 			_folders.Location = new Point(8, 8);
 			_folders.Size = new Size(424, 200);
 			_folders.Columns.Add("Folder", 150);
-			_folders.Columns.Add("Owner", 170);
+			_folders.Columns.Add("Owner", 150);
 			_folders.Columns.Add("Type", 90);
 			_folders.DoubleClick += new EventHandler(Ok_Click);
 

@@ -21,7 +21,7 @@ namespace WelveVex.Gui.Wizard
 		public Wizard()
 		{
 			_buttonPanel.Dock = DockStyle.Bottom;
-			_buttonPanel.Height = 40;
+			_buttonPanel.Height = 48;
 			_back.Text = "< &Back";
 			_next.Text = "&Next >";
 			_cancel.Text = "Cancel";
