@@ -31,7 +31,8 @@ namespace WelveVex
 			_freeBusy.BackColor = Color.White;
 			_freeBusy.Scroll += delegate { _freeBusy.Invalidate(); };
 			_freeBusy.SetAttendees(attendees);
-			_freeBusy.BaseDateTime = appointment.Start;
+			// Set once shown, so that the panel can scroll to the working day.
+			Shown += delegate { _freeBusy.BaseDateTime = appointment.Start; };
 
 			_names = new Panel();
 			_names.Dock = DockStyle.Left;
