@@ -1,6 +1,6 @@
 // The host's part: a short program that does what Outlook does with an add-in. It creates the
 // stand-in Application on its store file, creates the class registered under the ProgId
-// WelveVex.Connect as COM would, connects it at startup, shows and runs the explorer window and, when that
+// WelveVex.Connect as COM would, connects it at startup, runs the explorer window and, when that
 // closes, shuts the add-in down and saves the store.
 // Store file: the first argument, else OUTLOOK_STORE, else OutlookStore.xml in the current folder.
 using System;
@@ -25,11 +25,11 @@ namespace OutlookHost
 			IDTExtensibility2 addIn = CreateAddIn("WelveVex.Connect");
 			Array custom = new object[0];
 			addIn.OnConnection(application, ext_ConnectMode.ext_cm_Startup, addIn, ref custom);
-			explorer.Display();
 			addIn.OnStartupComplete(ref custom);
 
 			// The add-in's own Close handlers run first; then the window's loop ends.
 			((ExplorerEvents_10_Event)explorer).Close += delegate { System.Windows.Forms.Application.ExitThread(); };
+			explorer.Display();
 			System.Windows.Forms.Application.Run();
 
 			addIn.OnBeginShutdown(ref custom);
