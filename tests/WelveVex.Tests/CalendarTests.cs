@@ -73,19 +73,13 @@ namespace WelveVex.Tests
 			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Calendar);
-				Assert.Equal(1, answerer.Seen.Count);
+				Assert.Single(answerer.Seen);
 			}
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Calendar);
 			Assert.Equal("Desk notes", Find(desk, "Review").Body);
 			Assert.Equal("Desk notes", Find(laptop, "Review").Body);
 
-			string before = string.Join(",", SyncHarness.Items<AppointmentItem>(desk, OlDefaultFolders.olFolderCalendar).Select(a => a.EntryID));
-			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
-			{
-				SyncHarness.Sync(desk, deskAccount, GuidMapType.Calendar);
-				Assert.Equal(0, answerer.Seen.Count);
-			}
-			Assert.Equal(before, string.Join(",", SyncHarness.Items<AppointmentItem>(desk, OlDefaultFolders.olFolderCalendar).Select(a => a.EntryID)));
+			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Calendar, OlDefaultFolders.olFolderCalendar);
 		}
 
 		/// <summary>

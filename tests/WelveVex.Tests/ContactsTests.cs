@@ -65,21 +65,16 @@ namespace WelveVex.Tests
 			Assert.Null(Find(laptop, "Ben"));
 			Assert.Equal("Pilot", Find(desk, "Cid").JobTitle);
 
-			string before = string.Join(",", SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Select(c => c.EntryID));
-			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
-			{
-				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
-				SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
-				Assert.Equal(0, answerer.Seen.Count);
-			}
-			Assert.Equal(before, string.Join(",", SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Select(c => c.EntryID)));
+			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Contact, OlDefaultFolders.olFolderContacts);
+			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Contact, OlDefaultFolders.olFolderContacts);
 			Assert.Equal(2, SyncHarness.Items<OutlookContact>(laptop, OlDefaultFolders.olFolderContacts).Length);
 		}
 	
 		/// <summary>
 		/// A contact changed on both sides brings up the Conflict dialog; keeping the Outlook copy
-		/// sends it to the server. A new server contact like an Outlook one asks again; New keeps
-		/// both.
+		/// sends it to the server. Deleted in Outlook but changed on the server, it asks again, and
+		/// keeping the server copy brings it back. A new server contact like an Outlook one asks;
+		/// New keeps both.
 		/// </summary>
 		[Fact]
 		public void ConflictAnswersAreApplied()
@@ -98,10 +93,20 @@ namespace WelveVex.Tests
 			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
-				Assert.Equal(1, answerer.Seen.Count);
+				Assert.Single(answerer.Seen);
 			}
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
 			Assert.Equal("Desk title", Find(laptop, "Eve").JobTitle);
+
+			Find(desk, "Eve").Delete();
+			Find(laptop, "Eve").JobTitle = "Laptop again";
+			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
+			{
+				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
+				Assert.Single(answerer.Seen);
+			}
+			Assert.Equal("Laptop again", Find(desk, "Eve").JobTitle);
 
 			AddContact(laptop, "Fay", "Fisher");
 			AddContact(desk, "Fay", "Fisher").HomeTelephoneNumber = "+1 555 0123";
@@ -109,7 +114,7 @@ namespace WelveVex.Tests
 			using (FormWatcher answerer = FormWatcher.AnswerConflicts("New", false))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
-				Assert.Equal(1, answerer.Seen.Count);
+				Assert.Single(answerer.Seen);
 			}
 			Assert.Equal(2, SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Count(c => c.FirstName == "Fay"));
 		}

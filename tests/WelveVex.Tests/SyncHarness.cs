@@ -68,6 +68,30 @@ namespace WelveVex.Tests
 			}
 		}
 
+		/// <summary>
+		/// A run with no change on either side asks nothing and leaves Outlook's items as they are.
+		/// </summary>
+		public static void AssertRerunChangesNothing(Microsoft.Office.Interop.Outlook.Application outlook, SyncInfo account, GuidMapType kind, OlDefaultFolders folder)
+		{
+			string before = EntryIDs(outlook, folder);
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
+			{
+				Sync(outlook, account, kind);
+				Xunit.Assert.Empty(answerer.Seen);
+			}
+			Xunit.Assert.Equal(before, EntryIDs(outlook, folder));
+		}
+
+		private static string EntryIDs(Microsoft.Office.Interop.Outlook.Application outlook, OlDefaultFolders folder)
+		{
+			System.Text.StringBuilder ids = new System.Text.StringBuilder();
+			foreach (OutlookItem item in outlook.Session.GetDefaultFolder(folder).Items)
+			{
+				ids.Append(item.EntryID).Append(',');
+			}
+			return ids.ToString();
+		}
+
 		public static T[] Items<T>(Microsoft.Office.Interop.Outlook.Application outlook, OlDefaultFolders folder)
 		{
 			System.Collections.ArrayList list = new System.Collections.ArrayList();

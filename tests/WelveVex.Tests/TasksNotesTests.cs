@@ -78,19 +78,13 @@ namespace WelveVex.Tests
 			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Task);
-				Assert.Equal(1, answerer.Seen.Count);
+				Assert.Single(answerer.Seen);
 			}
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Task);
 			Assert.Equal("Desk notes", FindTask(desk, "Garden").Body);
 			Assert.Equal("Desk notes", FindTask(laptop, "Garden").Body);
 
-			string before = string.Join(",", SyncHarness.Items<OutlookTask>(desk, OlDefaultFolders.olFolderTasks).Select(t => t.EntryID));
-			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
-			{
-				SyncHarness.Sync(desk, deskAccount, GuidMapType.Task);
-				Assert.Equal(0, answerer.Seen.Count);
-			}
-			Assert.Equal(before, string.Join(",", SyncHarness.Items<OutlookTask>(desk, OlDefaultFolders.olFolderTasks).Select(t => t.EntryID)));
+			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Task, OlDefaultFolders.olFolderTasks);
 		}
 
 		/// <summary>
@@ -123,7 +117,7 @@ namespace WelveVex.Tests
 			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
 			{
 				SyncHarness.Sync(desk, deskAccount, GuidMapType.Note);
-				Assert.Equal(1, answerer.Seen.Count);
+				Assert.Single(answerer.Seen);
 			}
 			OutlookNote result = SyncHarness.Items<OutlookNote>(desk, OlDefaultFolders.olFolderNotes).Single();
 			Assert.Equal(OlNoteColor.olPink, result.Color);

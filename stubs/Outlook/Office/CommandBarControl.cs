@@ -28,12 +28,6 @@ namespace Microsoft.Office.Core
 
 		public string Tag { get; set; }
 
-		public bool Visible
-		{
-			get { return Item.Visible; }
-			set { Item.Visible = value; }
-		}
-
 		public void Delete(object Temporary)
 		{
 			_parent.Remove(this);

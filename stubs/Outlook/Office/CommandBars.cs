@@ -16,11 +16,6 @@ namespace Microsoft.Office.Core
 			_container = container;
 		}
 
-		public int Count
-		{
-			get { return _bars.Count; }
-		}
-
 		public CommandBar this[object index]
 		{
 			get

@@ -84,10 +84,5 @@ namespace Microsoft.Office.Interop.Outlook
 		{
 			Application.Inspectors.Add(this).Display();
 		}
-
-		public void ClearRecurrencePattern()
-		{
-			_pattern = null;
-		}
 	}
 }

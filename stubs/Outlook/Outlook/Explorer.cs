@@ -42,7 +42,7 @@ namespace Microsoft.Office.Interop.Outlook
 
 		public CommandBars CommandBars { get; private set; }
 
-		public MAPIFolder CurrentFolder
+		private MAPIFolder CurrentFolder
 		{
 			get { return _folders.SelectedItem as MAPIFolder; }
 		}
@@ -69,11 +69,6 @@ namespace Microsoft.Office.Interop.Outlook
 		{
 			get { return Window.Height; }
 			set { Window.Height = value; }
-		}
-
-		public string Caption
-		{
-			get { return Window.Text; }
 		}
 
 		public void Display()

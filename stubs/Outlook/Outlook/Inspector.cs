@@ -37,26 +37,6 @@ namespace Microsoft.Office.Interop.Outlook
 
 		public object CurrentItem { get; private set; }
 
-		public int Left
-		{
-			get { return Window.Left; }
-		}
-
-		public int Top
-		{
-			get { return Window.Top; }
-		}
-
-		public int Width
-		{
-			get { return Window.Width; }
-		}
-
-		public int Height
-		{
-			get { return Window.Height; }
-		}
-
 		public void Display()
 		{
 			Window.Show();

@@ -22,14 +22,6 @@ namespace Microsoft.Office.Interop.Outlook
 		}
 
 		/// <summary>
-		/// One-based, as in Outlook.
-		/// </summary>
-		public object this[object Index]
-		{
-			get { return _list[(int)Index - 1]; }
-		}
-
-		/// <summary>
 		/// The walk goes over the items as they are at GetFirst.
 		/// </summary>
 		public object GetFirst()

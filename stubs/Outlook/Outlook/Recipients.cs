@@ -14,14 +14,6 @@ namespace Microsoft.Office.Interop.Outlook
 		}
 
 		/// <summary>
-		/// One-based, as in Outlook.
-		/// </summary>
-		public Recipient Item(object Index)
-		{
-			return _list[(int)Index - 1];
-		}
-
-		/// <summary>
 		/// A recipient is added by its address, which is also its name until it is resolved.
 		/// </summary>
 		public Recipient Add(string Name)

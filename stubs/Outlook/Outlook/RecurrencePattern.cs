@@ -31,7 +31,7 @@ namespace Microsoft.Office.Interop.Outlook
 		public int Interval { get; set; }
 		public bool NoEndDate { get; set; }
 
-		public DateTime PatternStartDate
+		internal DateTime PatternStartDate
 		{
 			get { return _item.Start.Date; }
 		}
