@@ -58,6 +58,8 @@ namespace WelveVex
 			{
 				OfficeUI.CreateInspectorMenu(inspector);
 				Events.RegisterInspectorEvents(inspector);
+				// Kept with the inspector so that its button goes on firing.
+				eventSinks.Add(OfficeUI.InspectorButton);
 			}
 		}
 

@@ -34,9 +34,7 @@ namespace WelveVex
 		/// </summary>
 		public static void RegisterInspectorEvents(Inspector inspector)
 		{
-			Office.CommandBarButton button = OfficeUI.InspectorButton;
-			syncButtons.Add(button);
-			button.Click += delegate(Office.CommandBarButton ctrl, ref bool cancelDefault)
+			OfficeUI.InspectorButton.Click += delegate(Office.CommandBarButton ctrl, ref bool cancelDefault)
 			{
 				new Availability((AppointmentItem)inspector.CurrentItem).ShowDialog();
 			};
