@@ -490,7 +490,7 @@ namespace WelveVex
                 ci.location = string.Empty;
             }
 
-            ci.reminder = item.ReminderMinutesBeforeStart;
+            ci.reminder = item.ReminderSet ? item.ReminderMinutesBeforeStart : 0;
 
             ci.subject = item.Subject;
             

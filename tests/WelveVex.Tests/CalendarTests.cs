@@ -29,8 +29,9 @@ namespace WelveVex.Tests
 
 		/// <summary>
 		/// Appointments new, changed and deleted on either side reach the other, a weekly
-		/// recurring one with its days; one changed on both sides asks, and keeping the Outlook
-		/// copy sends it to the server; a run with no change changes nothing.
+		/// recurring one with its days, with or without a reminder; one changed on both sides asks,
+		/// and keeping the Outlook copy sends it to the server; a run with no change changes
+		/// nothing.
 		/// </summary>
 		[Theory]
 		[InlineData(ServerFixture.NewUrl)]
@@ -43,11 +44,13 @@ namespace WelveVex.Tests
 			SyncInfo laptopAccount = SyncHarness.Account(laptop, url, "carol@example.com");
 			DateTime monday = new DateTime(2027, 1, 4, 9, 0, 0);
 			AddAppointment(desk, "Review", monday);
-			RecurrencePattern weekly = AddAppointment(desk, "Standup", monday.AddHours(1)).GetRecurrencePattern();
+			AppointmentItem deskStandup = AddAppointment(desk, "Standup", monday.AddHours(1));
+			deskStandup.ReminderSet = false;
+			RecurrencePattern weekly = deskStandup.GetRecurrencePattern();
 			weekly.RecurrenceType = OlRecurrenceType.olRecursWeekly;
 			weekly.DayOfWeekMask = OlDaysOfWeek.olMonday | OlDaysOfWeek.olThursday;
 			weekly.Occurrences = 6;
-			AddAppointment(laptop, "Lunch", monday.AddHours(3));
+			AddAppointment(laptop, "Lunch", monday.AddHours(3)).ReminderSet = false;
 
 			SyncHarness.Sync(desk, deskAccount, GuidMapType.Calendar);
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Calendar);
@@ -58,6 +61,10 @@ namespace WelveVex.Tests
 			Assert.Equal(OlDaysOfWeek.olMonday | OlDaysOfWeek.olThursday, standup.GetRecurrencePattern().DayOfWeekMask);
 			Assert.Equal(new DateTime(2027, 1, 21), standup.GetRecurrencePattern().PatternEndDate);
 			Assert.Equal(monday.AddHours(3), Find(desk, "Lunch").Start);
+			Assert.False(standup.ReminderSet);
+			Assert.False(Find(desk, "Lunch").ReminderSet);
+			Assert.True(Find(laptop, "Review").ReminderSet);
+			Assert.Equal(30, Find(laptop, "Review").ReminderMinutesBeforeStart);
 
 			Find(desk, "Review").Location = "Hall";
 			Find(laptop, "Lunch").Delete();
