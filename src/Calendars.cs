@@ -291,8 +291,8 @@ namespace WelveVex
                         {
                             oItems_ht.Remove(selected.guid);
                             gmap = _syncInfo.GuidMapper.CreateMap(GuidMapType.Calendar);
-                            UpdateSMCalendarWithOL(cm.Guid, selected, HashCalendarItem(selected), gmap);
                             gmap.OutlookGuid = selected.guid;
+                            UpdateSMCalendarWithOL(cm.Guid, selected, HashCalendarItem(selected), gmap);
                             gmap.ZallaLioGuid = cm.Guid;
                         }
                     }

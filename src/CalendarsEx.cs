@@ -244,11 +244,11 @@ namespace WelveVex
                             outlookMap.Remove(selectedItem.guid);
                            
                             map = _syncInfo.GuidMapper.CreateMap(GuidMapType.Calendar);
+                            map.OutlookGuid = selectedItem.guid;
                             // The server copy is replaced with the chosen Outlook item under the
                             // same server guid, and the map gets fresh hashes for both sides.
                             UpdateSMCalendarWithOL(calendarMetaInfo.Guid, selectedItem, HashCalendarItem(selectedItem), map);
 
-                            map.OutlookGuid = selectedItem.guid;
                             map.ZallaLioGuid = calendarMetaInfo.Guid;
                         }
                     }

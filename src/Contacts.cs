@@ -446,6 +446,7 @@ namespace WelveVex
 
                             // create the map now
                             gmap = _syncInfo.GuidMapper.CreateMap(GuidMapType.Contact);
+                            gmap.OutlookGuid = conflictResult.guid;
 
                             // just set the hash of this guy if they are the same
                             if (identical)
@@ -469,7 +470,6 @@ namespace WelveVex
                                 Log.Flush();
                             }
 
-                            gmap.OutlookGuid = conflictResult.guid;
                             gmap.ZallaLioGuid = contactDat.Guid;
                         }
                         Log.Add("End Contact never seen before", LogLevels.DetailedDebug);

@@ -336,6 +336,7 @@ namespace WelveVex
 							htOutlookMap.Remove(selected.guid);
 
 							gmap = _syncInfo.GuidMapper.CreateMap( GuidMapType.Contact );
+							gmap.OutlookGuid		= selected.guid;
 
 							if(identical)
 							{
@@ -352,7 +353,6 @@ namespace WelveVex
 								Log.Flush();
 							}
 
-							gmap.OutlookGuid		= selected.guid;
 							gmap.ZallaLioGuid	= metaInfo.Guid;
 						}
 						Log.Add("End Contact never seen before", LogLevels.DetailedDebug);

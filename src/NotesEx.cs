@@ -267,9 +267,9 @@ namespace WelveVex
               {
                 outlookitems.Remove(maps[index].guid);
                 gmap = this._syncInfo.GuidMapper.CreateMap(GuidMapType.Note);
+                gmap.OutlookGuid = maps[index].guid;
                 this.UpdateSMNoteWithOL(meta.Guid, maps[index], this.HashNoteItem(maps[index]), gmap);
 
-                gmap.OutlookGuid = maps[index].guid;
                 gmap.ZallaLioGuid = meta.Guid;
               }
             }

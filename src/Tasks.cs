@@ -361,8 +361,8 @@ namespace WelveVex
                             outlookTasks.Remove(tis[selectedTask].guid);
 
                             gmap = _syncInfo.GuidMapper.CreateMap(GuidMapType.Task);
-                            UpdateSMTaskWithOL(tmi.Guid, tis[selectedTask], HashTaskItem(tis[selectedTask]), gmap);
                             gmap.OutlookGuid = tis[selectedTask].guid;
+                            UpdateSMTaskWithOL(tmi.Guid, tis[selectedTask], HashTaskItem(tis[selectedTask]), gmap);
                             gmap.ZallaLioGuid = tmi.Guid;
                         }
                     }

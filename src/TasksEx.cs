@@ -190,9 +190,9 @@ namespace WelveVex
 						else {
 							taskHash.Remove( possibleMatches[selectedIndex].guid );
 							gmap = _syncInfo.GuidMapper.CreateMap( GuidMapType.Task );
+							gmap.OutlookGuid = possibleMatches[selectedIndex].guid;
 							UpdateSMTaskWithOL( taskInfo.Guid, possibleMatches[selectedIndex],
 								HashTaskItem( possibleMatches[selectedIndex] ), gmap );
-							gmap.OutlookGuid = possibleMatches[selectedIndex].guid;
 							gmap.ZallaLioGuid = taskInfo.Guid;
 						}
 					}

@@ -31,7 +31,8 @@ namespace WelveVex.Tests
 		/// Appointments new, changed and deleted on either side reach the other, a weekly
 		/// recurring one with its days, with or without a reminder; one changed on both sides asks,
 		/// and keeping the Outlook copy sends it to the server; a run with no change changes
-		/// nothing.
+		/// nothing, also after a new server appointment was linked to an equal Outlook one, or to a
+		/// like one by keeping the Outlook version.
 		/// </summary>
 		[Theory]
 		[InlineData(ServerFixture.NewUrl)]
@@ -87,6 +88,21 @@ namespace WelveVex.Tests
 			Assert.Equal("Desk notes", Find(laptop, "Review").Body);
 
 			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Calendar, OlDefaultFolders.olFolderCalendar);
+
+			AddAppointment(desk, "Retro", monday.AddHours(5));
+			AddAppointment(laptop, "Retro", monday.AddHours(5));
+			AddAppointment(desk, "Planning", monday.AddHours(6));
+			AddAppointment(laptop, "Planning", monday.AddHours(6)).Location = "Laptop room";
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Calendar);
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
+			{
+				SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Calendar);
+				Assert.Single(answerer.Seen);
+			}
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Calendar);
+			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Calendar, OlDefaultFolders.olFolderCalendar);
+			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Calendar, OlDefaultFolders.olFolderCalendar);
+			Assert.Equal("Laptop room", Find(desk, "Planning").Location);
 		}
 
 		/// <summary>

@@ -32,7 +32,8 @@ namespace WelveVex.Tests
 
 		/// <summary>
 		/// Two Outlook stores on one server account: new, changed and deleted contacts on either
-		/// side reach the other, and a run with no change changes nothing.
+		/// side reach the other; a new server contact like an Outlook one asks, and keeping the
+		/// Outlook version links the two; a run with no change changes nothing.
 		/// </summary>
 		[Theory]
 		[InlineData(ServerFixture.NewUrl, "alice@example.com")]
@@ -46,12 +47,21 @@ namespace WelveVex.Tests
 			AddContact(desk, "Ann", "Archer");
 			AddContact(desk, "Ben", "Baker");
 			AddContact(laptop, "Cid", "Cooper");
+			AddContact(desk, "Dan", "Doyle");
+			AddContact(laptop, "Dan", "Doyle").JobTitle = "Chef";
 
 			SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
-			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
+			{
+				SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
+				Assert.Single(answerer.Seen);
+			}
 			SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
-			Assert.Equal(new[] { "Ann", "Ben", "Cid" }, SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Select(c => c.FirstName).OrderBy(n => n));
-			Assert.Equal(new[] { "Ann", "Ben", "Cid" }, SyncHarness.Items<OutlookContact>(laptop, OlDefaultFolders.olFolderContacts).Select(c => c.FirstName).OrderBy(n => n));
+			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Contact, OlDefaultFolders.olFolderContacts);
+			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Contact, OlDefaultFolders.olFolderContacts);
+			Assert.Equal(new[] { "Ann", "Ben", "Cid", "Dan" }, SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Select(c => c.FirstName).OrderBy(n => n));
+			Assert.Equal(new[] { "Ann", "Ben", "Cid", "Dan" }, SyncHarness.Items<OutlookContact>(laptop, OlDefaultFolders.olFolderContacts).Select(c => c.FirstName).OrderBy(n => n));
+			Assert.Equal("Chef", Find(desk, "Dan").JobTitle);
 			Assert.Equal(new DateTime(1980, 5, 17), Find(laptop, "Ann").Birthday);
 			Assert.Equal("1 Cooper Street", Find(desk, "Cid").HomeAddressStreet);
 
@@ -67,7 +77,7 @@ namespace WelveVex.Tests
 
 			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Contact, OlDefaultFolders.olFolderContacts);
 			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Contact, OlDefaultFolders.olFolderContacts);
-			Assert.Equal(2, SyncHarness.Items<OutlookContact>(laptop, OlDefaultFolders.olFolderContacts).Length);
+			Assert.Equal(3, SyncHarness.Items<OutlookContact>(laptop, OlDefaultFolders.olFolderContacts).Length);
 		}
 	
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Outlook;
 
@@ -69,17 +70,23 @@ namespace WelveVex.Tests
 		}
 
 		/// <summary>
-		/// A run with no change on either side asks nothing and leaves Outlook's items as they are.
+		/// A run with no change on either side asks nothing and leaves Outlook's items, and the
+		/// server items they are linked to, as they are.
 		/// </summary>
 		public static void AssertRerunChangesNothing(Microsoft.Office.Interop.Outlook.Application outlook, SyncInfo account, GuidMapType kind, OlDefaultFolders folder)
 		{
-			string before = EntryIDs(outlook, folder);
+			string before = EntryIDs(outlook, folder) + Links(account, kind);
 			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
 			{
 				Sync(outlook, account, kind);
 				Xunit.Assert.Empty(answerer.Seen);
 			}
-			Xunit.Assert.Equal(before, EntryIDs(outlook, folder));
+			Xunit.Assert.Equal(before, EntryIDs(outlook, folder) + Links(account, kind));
+		}
+
+		private static string Links(SyncInfo account, GuidMapType kind)
+		{
+			return string.Join(",", account.GuidMapper.ZallaLioGuidArray(kind).OrderBy(guid => guid));
 		}
 
 		private static string EntryIDs(Microsoft.Office.Interop.Outlook.Application outlook, OlDefaultFolders folder)

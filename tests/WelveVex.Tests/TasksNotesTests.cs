@@ -35,7 +35,9 @@ namespace WelveVex.Tests
 		/// <summary>
 		/// Tasks with their dates, status, priority, progress, reminder, body and categories go
 		/// both ways; changes and deletions follow; one changed on both sides asks, and keeping
-		/// the Outlook copy sends it to the server; a run with no change changes nothing.
+		/// the Outlook copy sends it to the server; a run with no change changes nothing, also after
+		/// a new server task was linked to an equal Outlook one, or to a like one by keeping the
+		/// Outlook version.
 		/// </summary>
 		[Theory]
 		[InlineData(ServerFixture.NewUrl)]
@@ -85,11 +87,27 @@ namespace WelveVex.Tests
 			Assert.Equal("Desk notes", FindTask(laptop, "Garden").Body);
 
 			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Task, OlDefaultFolders.olFolderTasks);
+
+			AddTask(desk, "Dentist", OlTaskStatus.olTaskNotStarted);
+			AddTask(laptop, "Dentist", OlTaskStatus.olTaskNotStarted);
+			AddTask(desk, "Plumber", OlTaskStatus.olTaskNotStarted);
+			AddTask(laptop, "Plumber", OlTaskStatus.olTaskInProgress);
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Task);
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
+			{
+				SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Task);
+				Assert.Single(answerer.Seen);
+			}
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Task);
+			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Task, OlDefaultFolders.olFolderTasks);
+			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Task, OlDefaultFolders.olFolderTasks);
+			Assert.Equal(OlTaskStatus.olTaskInProgress, FindTask(desk, "Plumber").Status);
 		}
 
 		/// <summary>
 		/// Notes with their body, colour and categories go both ways on the newer server; a note
-		/// changed on both sides asks, and keeping the server copy writes it into Outlook.
+		/// changed on both sides asks, and keeping the server copy writes it into Outlook; a new
+		/// server note equal to an Outlook one is linked, and the runs after it change nothing.
 		/// </summary>
 		[Fact]
 		public void NotesGoBothWays()
@@ -122,6 +140,18 @@ namespace WelveVex.Tests
 			OutlookNote result = SyncHarness.Items<OutlookNote>(desk, OlDefaultFolders.olFolderNotes).Single();
 			Assert.Equal(OlNoteColor.olPink, result.Color);
 			Assert.Equal("Buy milk", result.Body);
+
+			foreach (Microsoft.Office.Interop.Outlook.Application outlook in new[] { desk, laptop })
+			{
+				OutlookNote plants = (OutlookNote)outlook.CreateItem(OlItemType.olNoteItem);
+				plants.Body = "Water plants";
+				plants.Categories = "Home";
+				plants.Save();
+			}
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Note);
+			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Note);
+			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Note, OlDefaultFolders.olFolderNotes);
+			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Note, OlDefaultFolders.olFolderNotes);
 		}
 	}
 }
