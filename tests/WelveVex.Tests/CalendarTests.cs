@@ -78,11 +78,7 @@ namespace WelveVex.Tests
 			Find(desk, "Review").Body = "Desk notes";
 			Find(laptop, "Review").Body = "Laptop notes";
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Calendar);
-			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
-			{
-				SyncHarness.Sync(desk, deskAccount, GuidMapType.Calendar);
-				Assert.Single(answerer.Seen);
-			}
+			SyncHarness.AssertSyncAsksOnce(desk, deskAccount, GuidMapType.Calendar, "OK", true);
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Calendar);
 			Assert.Equal("Desk notes", Find(desk, "Review").Body);
 			Assert.Equal("Desk notes", Find(laptop, "Review").Body);
@@ -94,11 +90,7 @@ namespace WelveVex.Tests
 			AddAppointment(desk, "Planning", monday.AddHours(6));
 			AddAppointment(laptop, "Planning", monday.AddHours(6)).Location = "Laptop room";
 			SyncHarness.Sync(desk, deskAccount, GuidMapType.Calendar);
-			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
-			{
-				SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Calendar);
-				Assert.Single(answerer.Seen);
-			}
+			SyncHarness.AssertSyncAsksOnce(laptop, laptopAccount, GuidMapType.Calendar, "OK", true);
 			SyncHarness.Sync(desk, deskAccount, GuidMapType.Calendar);
 			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Calendar, OlDefaultFolders.olFolderCalendar);
 			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Calendar, OlDefaultFolders.olFolderCalendar);

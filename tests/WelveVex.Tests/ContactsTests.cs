@@ -51,11 +51,7 @@ namespace WelveVex.Tests
 			AddContact(laptop, "Dan", "Doyle").JobTitle = "Chef";
 
 			SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
-			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
-			{
-				SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
-				Assert.Single(answerer.Seen);
-			}
+			SyncHarness.AssertSyncAsksOnce(laptop, laptopAccount, GuidMapType.Contact, "OK", true);
 			SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
 			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Contact, OlDefaultFolders.olFolderContacts);
 			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Contact, OlDefaultFolders.olFolderContacts);
@@ -100,32 +96,20 @@ namespace WelveVex.Tests
 			Find(desk, "Eve").JobTitle = "Desk title";
 			Find(laptop, "Eve").JobTitle = "Laptop title";
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
-			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
-			{
-				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
-				Assert.Single(answerer.Seen);
-			}
+			SyncHarness.AssertSyncAsksOnce(desk, deskAccount, GuidMapType.Contact, "OK", true);
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
 			Assert.Equal("Desk title", Find(laptop, "Eve").JobTitle);
 
 			Find(desk, "Eve").Delete();
 			Find(laptop, "Eve").JobTitle = "Laptop again";
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
-			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
-			{
-				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
-				Assert.Single(answerer.Seen);
-			}
+			SyncHarness.AssertSyncAsksOnce(desk, deskAccount, GuidMapType.Contact, "OK", false);
 			Assert.Equal("Laptop again", Find(desk, "Eve").JobTitle);
 
 			AddContact(laptop, "Fay", "Fisher");
 			AddContact(desk, "Fay", "Fisher").HomeTelephoneNumber = "+1 555 0123";
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
-			using (FormWatcher answerer = FormWatcher.AnswerConflicts("New", false))
-			{
-				SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
-				Assert.Single(answerer.Seen);
-			}
+			SyncHarness.AssertSyncAsksOnce(desk, deskAccount, GuidMapType.Contact, "New", false);
 			Assert.Equal(2, SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Count(c => c.FirstName == "Fay"));
 		}
 	}

@@ -70,6 +70,19 @@ namespace WelveVex.Tests
 		}
 
 		/// <summary>
+		/// A run that asks exactly once, answered with the Conflict dialog's button and, when
+		/// keepOther, "Keep the Outlook version".
+		/// </summary>
+		public static void AssertSyncAsksOnce(Microsoft.Office.Interop.Outlook.Application outlook, SyncInfo account, GuidMapType kind, string button, bool keepOther)
+		{
+			using (FormWatcher answerer = FormWatcher.AnswerConflicts(button, keepOther))
+			{
+				Sync(outlook, account, kind);
+				Xunit.Assert.Single(answerer.Seen);
+			}
+		}
+
+		/// <summary>
 		/// A run with no change on either side asks nothing and leaves Outlook's items, and the
 		/// server items they are linked to, as they are.
 		/// </summary>

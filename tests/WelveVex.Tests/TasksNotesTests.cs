@@ -77,11 +77,7 @@ namespace WelveVex.Tests
 			FindTask(desk, "Garden").Body = "Desk notes";
 			FindTask(laptop, "Garden").Body = "Laptop notes";
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Task);
-			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
-			{
-				SyncHarness.Sync(desk, deskAccount, GuidMapType.Task);
-				Assert.Single(answerer.Seen);
-			}
+			SyncHarness.AssertSyncAsksOnce(desk, deskAccount, GuidMapType.Task, "OK", true);
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Task);
 			Assert.Equal("Desk notes", FindTask(desk, "Garden").Body);
 			Assert.Equal("Desk notes", FindTask(laptop, "Garden").Body);
@@ -93,11 +89,7 @@ namespace WelveVex.Tests
 			AddTask(desk, "Plumber", OlTaskStatus.olTaskNotStarted);
 			AddTask(laptop, "Plumber", OlTaskStatus.olTaskInProgress);
 			SyncHarness.Sync(desk, deskAccount, GuidMapType.Task);
-			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", true))
-			{
-				SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Task);
-				Assert.Single(answerer.Seen);
-			}
+			SyncHarness.AssertSyncAsksOnce(laptop, laptopAccount, GuidMapType.Task, "OK", true);
 			SyncHarness.Sync(desk, deskAccount, GuidMapType.Task);
 			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Task, OlDefaultFolders.olFolderTasks);
 			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Task, OlDefaultFolders.olFolderTasks);
@@ -132,11 +124,7 @@ namespace WelveVex.Tests
 			copy.Color = OlNoteColor.olPink;
 			note.Body = "Buy oat milk";
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Note);
-			using (FormWatcher answerer = FormWatcher.AnswerConflicts("OK", false))
-			{
-				SyncHarness.Sync(desk, deskAccount, GuidMapType.Note);
-				Assert.Single(answerer.Seen);
-			}
+			SyncHarness.AssertSyncAsksOnce(desk, deskAccount, GuidMapType.Note, "OK", false);
 			OutlookNote result = SyncHarness.Items<OutlookNote>(desk, OlDefaultFolders.olFolderNotes).Single();
 			Assert.Equal(OlNoteColor.olPink, result.Color);
 			Assert.Equal("Buy milk", result.Body);
