@@ -84,8 +84,9 @@ namespace WelveVex
                 while (reader.Read())
                 {
 
-                    // Reading stops at the first end element reached.
-                    if (reader.NodeType == XmlNodeType.EndElement)
+                    // Reading stops at the ExtraData end element; the fields' own end elements are
+                    // passed over.
+                    if (reader.NodeType == XmlNodeType.EndElement && reader.Name.ToLower() == "extradata")
                     {
                         break;
                     }
@@ -120,7 +121,11 @@ namespace WelveVex
                         {
                             // add key to field table
                             string key = reader.Name;
-                            reader.Read();
+                            // An empty field has no text node to step onto.
+                            if (!reader.IsEmptyElement)
+                            {
+                                reader.Read();
+                            }
 
                             if (m_SxoChangeKeySet && m_SxoChangeKeyTable != null){
                                 m_SxoChangeKeyTable[key] = reader.Value;
@@ -251,16 +256,15 @@ namespace WelveVex
             if (foundStartTag)
             {
 
-                // The check above ignores case, but this call needs the exact name ExtraDataFields
-                // and throws otherwise.
-                reader.ReadStartElement("ExtraDataFields");
+                // Takes the start element whatever its case, as the check above does.
+                reader.ReadStartElement();
 
-                while (reader.Read())
+                do
                 {
 
-                    // && binds before ||, so the extra Read runs only on element nodes and moves
-                    // the reader on before the ExtraData test.
-                    if (reader.NodeType == XmlNodeType.EndElement || reader.NodeType == XmlNodeType.Element && !reader.Read())
+                    // Each entry reads up to its own end element, so the end element met here is
+                    // the collection's.
+                    if (reader.NodeType == XmlNodeType.EndElement)
                     {
                         break;
                     }
@@ -274,6 +278,7 @@ namespace WelveVex
 
 
                 }
+                while (reader.Read());
 
             }
 

@@ -70,7 +70,7 @@ namespace WelveVex
         public static Hashtable BuildHashtable(SyncInfoCollection accounts)
         {
             Hashtable table = new Hashtable();
-            foreach (SyncInfo info in Connect.Accounts)
+            foreach (SyncInfo info in accounts)
             {
                 string domain = info.Username.Substring(info.Username.IndexOf("@") + 1);
                 if (!table.Contains(domain))
@@ -166,7 +166,7 @@ namespace WelveVex
                 first = false;
             }
 
-            string query = "Username=" + usernames + "&Password=" + passwords + "&Lookup=" + lookup;
+            string query = "Username=" + Uri.EscapeDataString(usernames) + "&Password=" + Uri.EscapeDataString(passwords) + "&Lookup=" + Uri.EscapeDataString(lookup);
             builder.Query = query;
             return builder.Uri;
         }
@@ -185,7 +185,7 @@ namespace WelveVex
             get
             {
                 IZallaLioServer server = ServerManager.CreateServer(_serverAddress);
-                return server.ErrorMessage;
+                return (server != null) ? server.ErrorMessage : "Could not connect - ZallaLio 3.1 or greater required";
             }
         }
     }

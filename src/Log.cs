@@ -88,16 +88,16 @@ namespace WelveVex
 				return;
 			}
 
-			// When the buffer is full, new entries are dropped silently until the next Flush.
-			if(_bufferPosition >= MAX_BUFFER_SIZE)
-			{
-				return;
-			}
-
 			try
 			{
 				lock(_bufferLock)
 				{
+					// When the buffer is full, new entries are dropped silently until the next Flush.
+					if(_bufferPosition >= MAX_BUFFER_SIZE)
+					{
+						return;
+					}
+
 					DateTime tmpDate = DateTime.Now;
 
 					// The time text is formatted again only when the whole second changes; entries

@@ -148,9 +148,10 @@ namespace WelveVex
 				{
 					Directory.CreateDirectory(Path.GetDirectoryName(filespec));
 				}
-				FileStream fs = new FileStream(filespec, FileMode.Create);
-				serializer.Serialize(fs, this);
-				fs.Close();
+				using (FileStream fs = new FileStream(filespec, FileMode.Create))
+				{
+					serializer.Serialize(fs, this);
+				}
 			}
 			catch (Exception)
 			{

@@ -877,9 +877,14 @@ namespace WelveVex
       {
         _currentAccount = (SyncInfo)AccountsView.SelectedItems[ 0 ].Tag;
       }
-      // The original and the current account are the same object here, so edits made later through
-      // GetAccount show up on both.
-      _originalAccount = _currentAccount;
+      // The original is a copy of the account as it is now, so that GetAccount can tell which
+      // folders the user changed; it shares the account's id mappings.
+      System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer( typeof( SyncInfo ) );
+      System.IO.MemoryStream copy = new System.IO.MemoryStream();
+      serializer.Serialize( copy, _currentAccount );
+      copy.Position = 0;
+      _originalAccount = (SyncInfo)serializer.Deserialize( copy );
+      _originalAccount.GuidMapper = _currentAccount.GuidMapper;
       PopulateAccountDetails( _currentAccount );
       // Redirect to the server page, since the page before this one in the list is not the server
       // page.
@@ -1084,7 +1089,7 @@ namespace WelveVex
         currentAccount.CalendarFolderInfo = CalendarFolders.FolderInfo;
         // When another folder is chosen for a type, the stored id mappings for that type are
         // dropped.
-        if ( CalendarFolders.FolderInfo != _originalAccount.CalendarFolderInfo )
+        if ( CalendarFolders.FolderInfo.EntryID != _originalAccount.CalendarFolderInfo.EntryID )
         {
           currentAccount.GuidMapper.Clear( GuidMapType.Calendar );
         }
@@ -1112,9 +1117,9 @@ namespace WelveVex
       if ( currentAccount.Notes )
       {
         currentAccount.NoteFolderInfo = NotesFolders.FolderInfo;
-        if ( NotesFolders.FolderInfo != _originalAccount.NoteFolderInfo )
+        if ( NotesFolders.FolderInfo.EntryID != _originalAccount.NoteFolderInfo.EntryID )
         {
-          currentAccount.GuidMapper.Clear( GuidMapType.Task );
+          currentAccount.GuidMapper.Clear( GuidMapType.Note );
         }
       }
       else
@@ -1126,7 +1131,7 @@ namespace WelveVex
       if ( currentAccount.Tasks )
       {
         currentAccount.TaskFolderInfo = TasksFolders.FolderInfo;
-        if ( TasksFolders.FolderInfo != _originalAccount.TaskFolderInfo )
+        if ( TasksFolders.FolderInfo.EntryID != _originalAccount.TaskFolderInfo.EntryID )
         {
           currentAccount.GuidMapper.Clear( GuidMapType.Task );
         }

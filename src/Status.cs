@@ -886,11 +886,19 @@ namespace WelveVex
         }
 
         /// <summary>
-        /// Aborts and waits for syncThread only when it exists and has not finished. The account
+        /// Aborts and waits for syncThread only when it exists and has not finished. The sync runs
+        /// on this form's thread, so a close before it finishes is taken as Cancel: the window
+        /// stays until the sync stops at the next stage boundary and closes it. The account
         /// settings are saved on every close, including a cancelled or errored run.
         /// </summary>
         private void Status_Closing(object sender, CancelEventArgs e)
         {
+            if (!this.Finished)
+            {
+                this.Canceled = true;
+                e.Cancel = true;
+                return;
+            }
             if (this.syncThread != null)
             {
                 if (!this.Finished)

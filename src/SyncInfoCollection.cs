@@ -78,7 +78,9 @@ namespace WelveVex
 				fs = new FileStream(filespec,FileMode.Open);
 				list = ser.Deserialize(fs) as SyncInfoCollection;
 			}
-			catch (Exception)
+			// Only a missing file starts an empty collection; a file that can't be read is left
+			// for the caller, so that no later Save writes over it.
+			catch (Exception) when (!File.Exists(filespec))
 			{
 				list = new SyncInfoCollection();
 			}
@@ -108,6 +110,7 @@ namespace WelveVex
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 			finally
 			{
@@ -133,6 +136,7 @@ namespace WelveVex
 			}
 			catch (Exception )
 			{
+				throw;
 			}
 			finally
 			{

@@ -226,6 +226,7 @@ namespace WelveVex.Controls
               itemTypesMatch = false;
             }
           }
+          selectTree.Dispose();
         } while(!itemTypesMatch && !userCancel);
 
         if(itemTypesMatch)
@@ -377,8 +378,8 @@ namespace WelveVex.Controls
 
     /// <summary>
     /// Brings the buttons and text boxes in line with the checkbox, the shared-folder flag and
-    /// _folderInfo. Server folder selection needs both a tick and shared folders. With shared
-    /// folders on, _folderInfo.ZallaLioFolder must be set or line 368 throws.
+    /// _folderInfo. Server folder selection needs both a tick and shared folders; a pairing with
+    /// no server folder shows an empty server box.
     /// </summary>
     private void SetControls()
     {
@@ -397,7 +398,7 @@ namespace WelveVex.Controls
           return;
         }
 
-        if(this._shareFoldersEnabled)
+        if(this._shareFoldersEnabled && _folderInfo.ZallaLioFolder != null)
         {
           ZallaLioFolder.Text = _folderInfo.ZallaLioFolder.Name;
         }

@@ -116,6 +116,7 @@ namespace WelveVex.Controls
 				grf.DrawString(str, this.Font, br, x + this.AutoScrollPosition.X, (float)(_headerHeight-fontHeight));
 				dt = dt.AddHours(drawHourCnt);
 			}
+			br.Dispose();
 		}
 		private void DrawGridlines(Graphics grf)
 		{
@@ -131,6 +132,8 @@ namespace WelveVex.Controls
 				float x = k * _pixelsPerHour;
 				grf.DrawLine(pen, x + this.AutoScrollPosition.X, _headerHeight, x + this.AutoScrollPosition.X, this.Height);
 			}
+			pen.Dispose();
+			br.Dispose();
 		}
 		private void DrawBusyBlocks(Graphics grf)
 		{
@@ -165,6 +168,7 @@ namespace WelveVex.Controls
 					grf.FillRectangle(br, beginX + this.AutoScrollPosition.X, beginY, width, this.Font.Height );
 				}
 			}
+			br.Dispose();
 		}
 
 		public void SetAttendees(ArrayList attendeesList)

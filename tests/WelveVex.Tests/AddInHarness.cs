@@ -42,9 +42,9 @@ namespace WelveVex.Tests
 			collection.Save();
 		}
 
-		public static Microsoft.Office.Interop.Outlook.Application Start(out Explorer explorer)
+		public static Microsoft.Office.Interop.Outlook.Application Start(out Explorer explorer, string store = null)
 		{
-			Microsoft.Office.Interop.Outlook.Application outlook = SyncHarness.NewOutlook();
+			Microsoft.Office.Interop.Outlook.Application outlook = SyncHarness.NewOutlook(store);
 			explorer = outlook.Explorers.Add(outlook.Session.GetDefaultFolder(OlDefaultFolders.olFolderCalendar), 0);
 			IDTExtensibility2 addIn = OutlookHost.Program.CreateAddIn("WelveVex.Connect");
 			Array custom = new object[0];

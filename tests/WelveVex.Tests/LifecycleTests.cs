@@ -138,6 +138,35 @@ namespace WelveVex.Tests
 		}
 
 		/// <summary>
+		/// Closing the Status window while its sync runs cancels the sync; the window goes once
+		/// the sync has stopped.
+		/// </summary>
+		[Fact]
+		public void ClosingTheStatusWindowCancelsItsSync()
+		{
+			AddInHarness.FreshHome();
+			AddInHarness.SaveAccounts(NewAccount("Office", ServerFixture.NewUrl, "grace@example.com", "grace-pass", SyncInfo.SyncTime.Never, SyncInfo.SyncTime.Never));
+			Explorer explorer;
+			AddInHarness.Start(out explorer);
+			Form status = null;
+			using (new FormWatcher(form =>
+			{
+				if (!(form is Status) || form.Controls[0].Controls["btnCancelFinish"].Text == "Finish")
+				{
+					return false;
+				}
+				status = form;
+				form.Close();
+				return true;
+			}))
+			{
+				((Office.CommandBarButton)OfficeUI.SyncMenu.Controls[1]).Execute();
+			}
+			Assert.Equal("Finish", status.Controls[0].Controls["btnCancelFinish"].Text);
+			Assert.False(status.Visible);
+		}
+
+		/// <summary>
 		/// At startup and at shutdown, an account set to Always syncs, Prompt asks first and
 		/// Never does not; the last window closing runs the shutdown.
 		/// </summary>

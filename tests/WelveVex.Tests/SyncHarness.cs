@@ -12,9 +12,9 @@ namespace WelveVex.Tests
 	/// </summary>
 	public static class SyncHarness
 	{
-		public static Microsoft.Office.Interop.Outlook.Application NewOutlook()
+		public static Microsoft.Office.Interop.Outlook.Application NewOutlook(string store = null)
 		{
-			return new Microsoft.Office.Interop.Outlook.Application(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml"));
+			return new Microsoft.Office.Interop.Outlook.Application(store ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml"));
 		}
 
 		/// <summary>

@@ -91,5 +91,45 @@ namespace WelveVex.Tests
 			}
 			Assert.False(File.Exists(AddInHarness.DataFile("SyncInfo.xml")));
 		}
+
+		/// <summary>
+		/// Changing an account's notes folder through the folder picker drops the notes' links
+		/// and keeps the tasks'.
+		/// </summary>
+		[Fact]
+		public void ChangingAFolderDropsOnlyItsLinks()
+		{
+			AddInHarness.FreshHome();
+			string store = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".xml");
+			File.WriteAllText(store, "<Store><Folder Name=\"Notes\" EntryID=\"NOTES\" DefaultItemType=\"olNoteItem\" Kind=\"olFolderNotes\" /><Folder Name=\"Old Notes\" EntryID=\"OLD-NOTES\" DefaultItemType=\"olNoteItem\" Kind=\"olFolderNotes\" /></Store>");
+			SyncInfo account = SyncHarness.Account(SyncHarness.NewOutlook(store), ServerFixture.NewUrl, "alice@example.com");
+			account.SyncStartup = SyncInfo.SyncTime.Never;
+			account.GuidMapper.CreateMap(GuidMapType.Note).OutlookGuid = "note-entry-id";
+			account.GuidMapper.CreateMap(GuidMapType.Task).OutlookGuid = "task-entry-id";
+			AddInHarness.SaveAccounts(account);
+			Explorer explorer;
+			AddInHarness.Start(out explorer, store);
+			using (SettingsWizard wizard = new SettingsWizard(explorer, Connect.Accounts))
+			{
+				wizard.Show();
+				System.Windows.Forms.Application.DoEvents();
+				Field<Button>(wizard, "ChangeAccount").PerformClick();
+				Wizard pages = Field<Wizard>(wizard, "WizardControl");
+				pages.Next();
+				pages.Next();
+				FolderSelection notes = Field<FolderSelection>(wizard, "NotesFolders");
+				using (new FormWatcher(form => form.Text == "Select Folder" && (((ListBox)form.Controls[0]).SelectedIndex = 1) == 1 && FormWatcher.Press(form, "OK")))
+				{
+					((Button)typeof(FolderSelection).GetField("OutlookFolderSelect", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notes)).PerformClick();
+				}
+				pages.Next();
+				pages.Next();
+			}
+
+			SyncInfo saved = SyncInfoCollection.LoadFromXml(AddInHarness.DataFile("SyncInfo.xml"))[0];
+			Assert.Equal("OLD-NOTES", saved.NoteFolderInfo.EntryID);
+			Assert.Equal(0, saved.GuidMapper.Count(GuidMapType.Note));
+			Assert.Equal(1, saved.GuidMapper.Count(GuidMapType.Task));
+		}
 	}
 }
