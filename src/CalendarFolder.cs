@@ -51,6 +51,8 @@ namespace WelveVex
 			calendarfolder.is_shared = this.is_shared;
 			calendarfolder.isdefault = this.isdefault;
 			calendarfolder.name = this.name;
+			calendarfolder.full_path = this.full_path;
+			calendarfolder.folderType = this.folderType;
 			calendarfolder.pabnum_emailaddress = this.pabnum_emailaddress;
 			calendarfolder.pabnum_firstname = this.pabnum_firstname;
 			calendarfolder.pabnum_lastname = this.pabnum_lastname;

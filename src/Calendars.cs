@@ -137,6 +137,7 @@ namespace WelveVex
             int index = 0;
             foreach (CalendarMetaInfo cm in gcl.List)
             {
+                GuidMap gmap = null;
                 try
                 {
                     Application.DoEvents();
@@ -149,7 +150,6 @@ namespace WelveVex
                     index++;
                     displayItem.SubItems[1].Text = "Working(" + index + ")";
 
-                    GuidMap gmap;
                     // A stored map means this pair was synced before; comparing each side's
                     // current hash with the stored one tells which side changed since then.
                     if (_syncInfo.GuidMapper.ContainsZallaLioGuid(cm.Guid, GuidMapType.Calendar, out gmap))
@@ -306,6 +306,12 @@ namespace WelveVex
                 }
                 catch (Exception ex)
                 {
+                    // A failed item keeps its Outlook copy out of the second pass, which would take
+                    // it for a server deletion.
+                    if (gmap != null && gmap.OutlookGuid != null)
+                    {
+                        oItems_ht.Remove(gmap.OutlookGuid);
+                    }
                     Log.Add(ex.ToString(), LogLevels.Exception);
                     Log.Flush();
                 }
@@ -360,6 +366,7 @@ namespace WelveVex
                                     {
                                         AddCalendarToSM(ci_outlook, gmap);
                                         gmap.OutlookHash = ci_outlookhash;
+                                        gmap.ZallaLioGuid = oItem.EntryID;
                                     }
                                     else if (conflict.Result == ConflictResult.Import)
                                     {
@@ -856,7 +863,7 @@ namespace WelveVex
 
             try
             {
-                o1.Move(oCalendars);
+                o1 = (AppointmentItem)o1.Move(oCalendars);
             }
             catch (Exception) {}
 

@@ -83,6 +83,7 @@ namespace WelveVex
 
             foreach (CalendarMetaInfo calendarMetaInfo in calendarList.List)
             {
+                GuidMap map = null;
                 try
                 {
                     System.Windows.Forms.Application.DoEvents();
@@ -90,8 +91,6 @@ namespace WelveVex
                         break;
                     count++;
                     displayItem.SubItems[1].Text = "Working(" + count + ")";
-
-                    GuidMap map;
 
                     // If the item is known on both sides, the stored hashes decide what happens. A
                     // changed server hash together with a changed Outlook hash is a conflict. If
@@ -260,6 +259,10 @@ namespace WelveVex
                 }
                 catch (Exception ex)
                 {
+                    // A failed item keeps its Outlook copy out of the second pass, which would take
+                    // it for a server deletion.
+                    if (map != null && map.OutlookGuid != null)
+                        outlookMap.Remove(map.OutlookGuid);
                     Log.Add(ex.ToString(), LogLevels.Exception);
                     Log.Flush();
                 }
@@ -311,6 +314,7 @@ namespace WelveVex
                                     {
                                         AddCalendarToSM(ol, map);
                                         map.OutlookHash = olHash;
+                                        map.ZallaLioGuid = oItem.EntryID;
                                     }
                                     else if (conflict.Result == ConflictResult.Import)
                                     {
@@ -533,7 +537,7 @@ namespace WelveVex
                 }
                 catch
                 {
-                    item.Start = DateTime.Now;
+                    item.End = DateTime.Now;
                 }
             }
 
@@ -794,7 +798,7 @@ namespace WelveVex
             oItem.Save();
             try
             {
-                oItem.Move(oCalendars);
+                oItem = (AppointmentItem)oItem.Move(oCalendars);
             }
             catch (Exception)
             {

@@ -34,6 +34,8 @@ namespace WelveVex {
 			val.is_shared = this.is_shared;
 			val.isdefault = this.isdefault;
 			val.name = this.name;
+			val.full_path = this.full_path;
+			val.folderType = this.folderType;
 			val.pabnum_emailaddress = this.pabnum_emailaddress;
 			val.pabnum_firstname = this.pabnum_firstname;
 			val.pabnum_lastname = this.pabnum_lastname;

@@ -70,7 +70,7 @@ namespace WelveVex
             {
                 ContactItem posibleMatch = htCI[guid] as ContactItem;
 
-                if (posibleMatch != null)
+                if (posibleMatch != null && !guidMapper.ContainsOutlookGuid(posibleMatch.guid, GuidMapType.Contact, out GuidMap gmap))
                 {
                     if (posibleMatch.email.Length > 0 && posibleMatch.email == original.email ||
                         posibleMatch.displayName.Length > 0 && posibleMatch.displayName == original.displayName)
@@ -166,6 +166,7 @@ namespace WelveVex
             int counter = 0;
             foreach (ContactMetaInfo contactDat in contactsDat.List)
             {
+                GuidMap gmap = null;
                 try
                 {
                     // lets stop the program from hanging
@@ -181,7 +182,6 @@ namespace WelveVex
                     displayItem.SubItems[1].Text = "Working(" + counter + ")";
 
                     ContactItem smCI;
-                    GuidMap gmap;
                     // does it already know about this zallalio contact?
                     if (_syncInfo.GuidMapper.ContainsZallaLioGuid(
                         contactDat.Guid, GuidMapType.Contact, out gmap))
@@ -486,6 +486,10 @@ namespace WelveVex
                 }
                 catch (System.Exception ex)
                 {
+                    // A failed item keeps its Outlook copy out of the second pass, which would take
+                    // it for a server deletion.
+                    if (gmap != null && gmap.OutlookGuid != null)
+                        htCiOutlook.Remove(gmap.OutlookGuid);
                     Log.Add(ex.ToString(), LogLevels.Exception);
                     Log.Flush();
                 }
@@ -552,6 +556,7 @@ namespace WelveVex
                                     AddContactToSM(oCI, gmap);
 
                                     gmap.OutlookHash = outlookHash;
+                                    gmap.ZallaLioGuid = oItem.EntryID;
                                 }
                                 else if (cnCon.Result == ConflictResult.Import)
                                 {
@@ -747,7 +752,7 @@ namespace WelveVex
             {
                 // If the move fails, the contact stays in the default folder but is still mapped
                 // and hashed.
-                newItem.Move(oContacts);
+                newItem = (Outlook.ContactItem)newItem.Move(oContacts);
             }
             catch (System.Exception)
             {
@@ -1050,6 +1055,7 @@ namespace WelveVex
             item.Suffix = ci.suffix;
             item.Title = ci.title;
             item.WebPage = ci.webPage;
+            item.IMAddress = ci.instantMessenger;
 
             item.FullName = ci.fullName;
             item.Categories = ci.categories;
@@ -1112,7 +1118,7 @@ namespace WelveVex
             if (ib.busPager != ib2.busPager) return false;
             if (ib.busPhone != ib2.busPhone) return false;
             if (ib.busState != ib2.busState) return false;
-            if (ib.birthDay != ib2.birthDay) return false;
+            if (ib.homeCountry != ib2.homeCountry) return false;
             if (ib.busStreet != ib2.busStreet) return false;
             if (ib.busZip != ib2.busZip) return false;
             if (ib.companyDepartment != ib2.companyDepartment) return false;
@@ -1195,6 +1201,7 @@ namespace WelveVex
             ci.suffix = SafeString(item.Suffix);
             ci.title = SafeString(item.Title);
             ci.webPage = SafeString(item.WebPage);
+            ci.instantMessenger = SafeString(item.IMAddress);
             ci.categories = SafeString(item.Categories);
 
             // The EntryID is the key used in htCiOutlook and in the map's OutlookGuid.

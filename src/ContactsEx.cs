@@ -99,6 +99,7 @@ namespace WelveVex
 			int statusCountUp = 0;
 			foreach(ZallaLioService.ContactMetaInfo metaInfo in smListRequest.List)
 			{
+				GuidMap gmap = null;
 				try 
 				{
 					Application.DoEvents();
@@ -107,7 +108,7 @@ namespace WelveVex
 					statusCountUp ++;
 					displayItem.SubItems[1].Text = "Working(" + statusCountUp + ")";
 
-					if(_syncInfo.GuidMapper.ContainsZallaLioGuid(metaInfo.Guid, GuidMapType.Contact, out GuidMap gmap))
+					if(_syncInfo.GuidMapper.ContainsZallaLioGuid(metaInfo.Guid, GuidMapType.Contact, out gmap))
 					{
 						// exists but possible we need to update
 
@@ -368,6 +369,12 @@ namespace WelveVex
 				}
 				catch(Exception e)
 				{
+					// A failed item keeps its Outlook copy out of the second pass, which would take
+					// it for a server deletion.
+					if(gmap != null && gmap.OutlookGuid != null)
+					{
+						htOutlookMap.Remove( gmap.OutlookGuid );
+					}
 					Log.Add(e.ToString(), LogLevels.Exception);
 					Log.Flush();
 				}
@@ -425,9 +432,10 @@ namespace WelveVex
 									// we want to add the contact to zallalio if export is selected
 									
 									AddContactToSM(addedCi, gmap);
-									// AddContactToSM already set the server hash. Only the Outlook
-									// side is updated here.
+									// AddContactToSM already set the server hash. The server keeps
+									// the copy under the Outlook EntryID.
 									gmap.OutlookHash = chci;
+									gmap.ZallaLioGuid = item.EntryID;
 								}
 								else if (c.Result == ConflictResult.Import)
 								{
@@ -585,7 +593,7 @@ namespace WelveVex
 			{
 				// A failed move is ignored, so the contact stays in the folder CreateItem placed
 				// it in.
-				oItem.Move(oContacts);
+				oItem = (outlook.ContactItem)oItem.Move(oContacts);
 			}
 			catch(System.Exception)
 			{
@@ -975,6 +983,7 @@ namespace WelveVex
 			item.Suffix							= ci.suffix;				
 			item.Title							= ci.title;					
 			item.WebPage						= ci.webPage;				
+			item.IMAddress						= ci.instantMessenger;
 			item.FullName						= ci.fullName;				
 			item.Categories						= ci.categories;
 
@@ -1025,7 +1034,7 @@ namespace WelveVex
 			if(xti.busPager			!= m2.busPager) return false;
 			if(xti.busPhone			!= m2.busPhone) return false;
 			if(xti.busState			!= m2.busState) return false;
-			if(xti.birthDay			!= m2.birthDay) return false;
+			if(xti.homeCountry		!= m2.homeCountry) return false;
 			if(xti.busStreet		!= m2.busStreet) return false;
 			if(xti.busZip			!= m2.busZip) return false;
 			if(xti.companyDepartment!= m2.companyDepartment) return false;
@@ -1120,6 +1129,7 @@ namespace WelveVex
 			ci.suffix			= SafeString( item.Suffix );										
 			ci.title			= SafeString( item.Title );										
 			ci.webPage			= SafeString( item.WebPage );										
+			ci.instantMessenger	= SafeString( item.IMAddress );
 			ci.categories		= SafeString( item.Categories );										
 
 			// The EntryID travels as the contact's guid. Merge uses it to look the item back up in
@@ -1135,7 +1145,7 @@ namespace WelveVex
 			foreach(string s in htCI.Keys)
 			{
 				ContactItem ci = htCI[s] as ContactItem;
-				if(ci != null)
+				if(ci != null && !guidMapper.ContainsOutlookGuid(ci.guid, GuidMapType.Contact, out GuidMap map))
 				{
 					// A candidate must share a non-empty email or a non-empty display name with
 					// the server contact. Two contacts that both have a blank email are therefore

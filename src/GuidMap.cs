@@ -20,7 +20,7 @@ namespace WelveVex
 			get
 			{
 				if(_MetaGuid == null)
-					_MetaGuid = new Guid().ToString();
+					_MetaGuid = Guid.NewGuid().ToString();
 
 				return _MetaGuid;
 			}

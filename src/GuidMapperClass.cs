@@ -207,9 +207,18 @@ namespace WelveVex
 			return false;
 		}
 
+		/// <summary>
+		/// True when a map of any type holds the guid on either side; nothing is marked accessed.
+		/// </summary>
 		public bool FastContains(string guid)
 		{
-			return _GuidList.Contains(guid);
+			foreach(GuidMap map in this._GuidList)
+			{
+				if(map.ZallaLioGuid == guid || map.OutlookGuid == guid)
+					return true;
+			}
+
+			return false;
 		}
 
 		public bool ContainsOutlookGuid(string guid, GuidMapType type, out GuidMap gmap)

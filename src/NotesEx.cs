@@ -83,6 +83,7 @@ namespace WelveVex
       int count = 0;
       foreach (ZallaLioService.NoteMetaInfo meta in request.List)
       {
+        GuidMap gmap = null;
         try
         {
           Application.DoEvents();
@@ -95,7 +96,6 @@ namespace WelveVex
 
           count++;
           displayItem.SubItems[1].Text = "Working(" + count + ")";
-          GuidMap gmap;
           if (this._syncInfo.GuidMapper.ContainsZallaLioGuid(meta.Guid, GuidMapType.Note, out gmap))
           {
             // The server copy changed since the last sync.
@@ -283,6 +283,12 @@ namespace WelveVex
         }
         catch (Exception ex)
         {
+          // A failed item keeps its Outlook copy out of the second pass, which would take it for a
+          // server deletion.
+          if (gmap != null && gmap.OutlookGuid != null)
+          {
+            outlookitems.Remove(gmap.OutlookGuid);
+          }
           Log.Add(ex.ToString(), LogLevels.Exception);
           Log.Flush();
         }
@@ -333,6 +339,7 @@ namespace WelveVex
                 {
                   this.AddNoteToSM(smNote, map);
                   map.OutlookHash = newohash;
+                  map.ZallaLioGuid = olItem.EntryID;
                 }
                 else if (c.Result == ConflictResult.Import)
                 {
@@ -479,7 +486,7 @@ namespace WelveVex
       oItem.Save();
       try
       {
-        oItem.Move(this._folder);
+        oItem = (Outlook.NoteItem)oItem.Move(this._folder);
       }
       catch (Exception) { }
 

@@ -139,6 +139,7 @@ namespace WelveVex
 			// First sync the SM Tasks
 			foreach(ZallaLioService.TaskMetaInfo tmi in tasks.List)
 			{
+                GuidMap gmap = null;
                 try
                 {
                     Application.DoEvents();
@@ -153,7 +154,6 @@ namespace WelveVex
                     // rather than resetting.
                     displayItem.SubItems[1].Text = "Working(" + tasksSync + ")";
 
-                    GuidMap gmap;
                     if (_syncInfo.GuidMapper.ContainsZallaLioGuid(tmi.Guid, GuidMapType.Task, out gmap))
                     {
                         // A server hash that differs from the stored one means the server copy
@@ -368,13 +368,16 @@ namespace WelveVex
                     }
 
                     // Whatever was mapped in this iteration is removed, so pass two only sees
-                    // unmatched Outlook tasks. After a Skip or continue, gmap keeps its prior
-                    // value, and this line is not reached.
+                    // unmatched Outlook tasks. After a Skip or continue this line is not reached.
                     if (outlookTasks.Contains(gmap.OutlookGuid))
                         outlookTasks.Remove(gmap.OutlookGuid);
                 }
                 catch (Exception ex)
                 {
+                    // A failed item keeps its Outlook copy out of the second pass, which would take
+                    // it for a server deletion.
+                    if (gmap != null && gmap.OutlookGuid != null)
+                        outlookTasks.Remove(gmap.OutlookGuid);
                     Log.Add(ex.ToString(), LogLevels.Exception); 
                     Log.Flush();
                 }
@@ -434,8 +437,9 @@ namespace WelveVex
                                     // use OLer, add it to the SM before deleting it in OL
                                     AddTaskToSM(osc, gmap);
                                     // The map is kept, and AddTaskToSM has already refreshed its
-                                    // server hash.
+                                    // server hash; the server keeps the copy under the EntryID.
                                     gmap.OutlookHash = outlookHash;
+                                    gmap.ZallaLioGuid = outlookTask.EntryID;
                                 }
                                 else if (cf.Result == ConflictResult.Import)
                                 {
@@ -603,7 +607,7 @@ namespace WelveVex
 			oItem.Save();
 			try
 			{
-				oItem.Move(oTasks);
+				oItem = (schemasMicrosoftComOfficeOutlook.TaskItem)oItem.Move(oTasks);
 			}
 			catch (Exception) {}
 
@@ -722,14 +726,16 @@ namespace WelveVex
                     break;
             }
 
-            // Importance is left as it is for "0", "5" or unknown values.
+            // Importance is left as it is for "0" or unknown values.
             switch (ti.priority)
             {
                 case "1":
                     item.Importance = schemasMicrosoftComOfficeOutlook.OlImportance.olImportanceLow;
                     break;
                 case "0":
+                    break;
                 case "5":
+                    item.Importance = schemasMicrosoftComOfficeOutlook.OlImportance.olImportanceNormal;
                     break;
                 case "10":
                     item.Importance = schemasMicrosoftComOfficeOutlook.OlImportance.olImportanceHigh;

@@ -61,12 +61,12 @@ namespace WelveVex
 			TaskListRequest XmlTaskList = GetTaskListFromSM( );
 			int count = 0;
 			foreach( TaskMetaInfo taskInfo in XmlTaskList.List ) {
+				GuidMap gmap = null;
 				try {
 					System.Windows.Forms.Application.DoEvents( );
 					if( conflictOwner.Canceled ) break;
 					count++;
 					displayItem.SubItems[1].Text = "Working(" + count + ")";
-					GuidMap gmap;
 					if( _syncInfo.GuidMapper.ContainsZallaLioGuid( taskInfo.Guid, GuidMapType.Task, out gmap ) ) {
 						// A changed server hash means the server copy was edited since the last
 						// sync. A changed Outlook hash as well means both sides changed and the
@@ -200,6 +200,9 @@ namespace WelveVex
 					// sees only Outlook items that no server task claimed.
 					if( taskHash.Contains( gmap.OutlookGuid ) ) taskHash.Remove( gmap.OutlookGuid );
 				} catch( Exception ex ) {
+					// A failed item keeps its Outlook copy out of the second pass, which would take
+					// it for a server deletion.
+					if( gmap != null && gmap.OutlookGuid != null ) taskHash.Remove( gmap.OutlookGuid );
 					Log.Add( ex.ToString( ), LogLevels.Exception );
 					Log.Flush( );
 				}
@@ -236,6 +239,7 @@ namespace WelveVex
 								if( c.Result == ConflictResult.Export ) {
 									AddTaskToSM( newOutlookItem, gmap );
 									gmap.OutlookHash = hash;
+									gmap.ZallaLioGuid = taskItem.EntryID;
 								}
 								else if( c.Result == ConflictResult.Import ) {
 									taskItem.Delete( );
@@ -362,7 +366,7 @@ namespace WelveVex
 			oItem.Save( );
 			// A Move failure is ignored. The item is then still saved in the default tasks folder.
 			try {
-				oItem.Move( this.oTasks );
+				oItem = ( Microsoft.Office.Interop.Outlook.TaskItem )oItem.Move( this.oTasks );
 			} catch( Exception ) {
 			}
 			TaskItem guidItem = this.OutlookItemtoTaskItem( oItem );
@@ -450,11 +454,13 @@ namespace WelveVex
 					break;
 			}
 
-			// Only "1" and "10" are mapped; any other priority, including "5", leaves Importance
-			// as it was.
+			// Only "1", "5" and "10" are mapped; any other priority leaves Importance as it was.
 			switch( ti.priority ) {
 				case "1":
 					item.Importance = Microsoft.Office.Interop.Outlook.OlImportance.olImportanceLow;
+					break;
+				case "5":
+					item.Importance = Microsoft.Office.Interop.Outlook.OlImportance.olImportanceNormal;
 					break;
 				case "10":
 					item.Importance = Microsoft.Office.Interop.Outlook.OlImportance.olImportanceHigh;

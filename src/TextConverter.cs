@@ -92,7 +92,7 @@ namespace WelveVex
       {
         case 3 : accumulator += str[pos+1] << 8 + str[pos];
           accumulator ^= accumulator << 16;
-          accumulator ^= str[0] << 18;
+          accumulator ^= str[pos+2] << 18;
           accumulator += accumulator >> 11;
           break;
         case 2 :

@@ -32,7 +32,8 @@ namespace WelveVex.Tests
 		/// recurring one with its days, with or without a reminder; one changed on both sides asks,
 		/// and keeping the Outlook copy sends it to the server; a run with no change changes
 		/// nothing, also after a new server appointment was linked to an equal Outlook one, or to a
-		/// like one by keeping the Outlook version.
+		/// like one by keeping the Outlook version, or after the Outlook copy of an appointment
+		/// deleted on the server was kept.
 		/// </summary>
 		[Theory]
 		[InlineData(ServerFixture.NewUrl)]
@@ -95,6 +96,14 @@ namespace WelveVex.Tests
 			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Calendar, OlDefaultFolders.olFolderCalendar);
 			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Calendar, OlDefaultFolders.olFolderCalendar);
 			Assert.Equal("Laptop room", Find(desk, "Planning").Location);
+
+			Find(desk, "Retro").Delete();
+			Find(laptop, "Retro").Location = "Roof";
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Calendar);
+			SyncHarness.AssertSyncAsksOnce(laptop, laptopAccount, GuidMapType.Calendar, "OK", false);
+			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Calendar, OlDefaultFolders.olFolderCalendar);
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Calendar);
+			Assert.Equal("Roof", Find(desk, "Retro").Location);
 		}
 
 		/// <summary>

@@ -20,6 +20,7 @@ namespace WelveVex.Tests
 			contact.HomeAddressStreet = "1 " + last + " Street";
 			contact.HomeAddressCity = "Springfield";
 			contact.MobileTelephoneNumber = "+1 555 0100";
+			contact.IMAddress = first.ToLower() + "@im.example.org";
 			contact.Birthday = new DateTime(1980, 5, 17);
 			contact.Save();
 			return contact;
@@ -32,8 +33,10 @@ namespace WelveVex.Tests
 
 		/// <summary>
 		/// Two Outlook stores on one server account: new, changed and deleted contacts on either
-		/// side reach the other; a new server contact like an Outlook one asks, and keeping the
-		/// Outlook version links the two; a run with no change changes nothing.
+		/// side reach the other; a new server contact like an Outlook one, here in its home
+		/// country, asks, and keeping the Outlook version links the two; a run with no change
+		/// changes nothing, also after the Outlook copy of a contact deleted on the server was
+		/// kept.
 		/// </summary>
 		[Theory]
 		[InlineData(ServerFixture.NewUrl, "alice@example.com")]
@@ -48,7 +51,7 @@ namespace WelveVex.Tests
 			AddContact(desk, "Ben", "Baker");
 			AddContact(laptop, "Cid", "Cooper");
 			AddContact(desk, "Dan", "Doyle");
-			AddContact(laptop, "Dan", "Doyle").JobTitle = "Chef";
+			AddContact(laptop, "Dan", "Doyle").HomeAddressCountry = "Ireland";
 
 			SyncHarness.Sync(desk, deskAccount, GuidMapType.Contact);
 			SyncHarness.AssertSyncAsksOnce(laptop, laptopAccount, GuidMapType.Contact, "OK", true);
@@ -57,7 +60,8 @@ namespace WelveVex.Tests
 			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Contact, OlDefaultFolders.olFolderContacts);
 			Assert.Equal(new[] { "Ann", "Ben", "Cid", "Dan" }, SyncHarness.Items<OutlookContact>(desk, OlDefaultFolders.olFolderContacts).Select(c => c.FirstName).OrderBy(n => n));
 			Assert.Equal(new[] { "Ann", "Ben", "Cid", "Dan" }, SyncHarness.Items<OutlookContact>(laptop, OlDefaultFolders.olFolderContacts).Select(c => c.FirstName).OrderBy(n => n));
-			Assert.Equal("Chef", Find(desk, "Dan").JobTitle);
+			Assert.Equal("Ireland", Find(desk, "Dan").HomeAddressCountry);
+			Assert.Equal("cid@im.example.org", Find(desk, "Cid").IMAddress);
 			Assert.Equal(new DateTime(1980, 5, 17), Find(laptop, "Ann").Birthday);
 			Assert.Equal("1 Cooper Street", Find(desk, "Cid").HomeAddressStreet);
 
@@ -74,6 +78,14 @@ namespace WelveVex.Tests
 			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Contact, OlDefaultFolders.olFolderContacts);
 			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Contact, OlDefaultFolders.olFolderContacts);
 			Assert.Equal(3, SyncHarness.Items<OutlookContact>(laptop, OlDefaultFolders.olFolderContacts).Length);
+
+			Find(laptop, "Cid").Delete();
+			Find(desk, "Cid").JobTitle = "Captain";
+			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
+			SyncHarness.AssertSyncAsksOnce(desk, deskAccount, GuidMapType.Contact, "OK", false);
+			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Contact, OlDefaultFolders.olFolderContacts);
+			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Contact);
+			Assert.Equal("Captain", Find(laptop, "Cid").JobTitle);
 		}
 	
 		/// <summary>

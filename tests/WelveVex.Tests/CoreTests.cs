@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Xml;
 using Xunit;
 
 namespace WelveVex.Tests
@@ -43,6 +44,62 @@ namespace WelveVex.Tests
 			Assert.True(loaded.GuidMapper.ContainsOutlookGuid("outlook-entry-id", GuidMapType.Task, out loadedMap));
 			Assert.Equal("server-guid", loadedMap.ZallaLioGuid);
 			Assert.Equal("1234", loadedMap.OutlookHash);
+			Assert.True(loaded.GuidMapper.FastContains("server-guid"));
+		}
+
+		/// <summary>
+		/// An accounts file that can't be read, and a save that fails, reach the caller, so that
+		/// no empty list is saved over the file and no lost save passes for done.
+		/// </summary>
+		[Fact]
+		public void AccountsFileErrorsReachTheCaller()
+		{
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+			File.WriteAllText(file, "<SyncInfoCollection><SyncInfo>");
+			Assert.ThrowsAny<Exception>(() => SyncInfoCollection.LoadFromXml(file));
+			Assert.ThrowsAny<Exception>(() => new SyncInfoCollection().Save());
+			Assert.ThrowsAny<Exception>(() => new SyncInfoCollection().SaveToXml(Path.Combine(file, "SyncInfo.xml")));
+		}
+
+		/// <summary>
+		/// Strings that differ only in the last of three leftover characters hash apart.
+		/// </summary>
+		[Fact]
+		public void HashMixesEveryCharacter()
+		{
+			Assert.NotEqual(TextConverter.HashString("abc"), TextConverter.HashString("abd"));
+		}
+
+		/// <summary>
+		/// An ExtraData document reads back every entry with all its fields, an empty one among
+		/// them, and the result code and display name.
+		/// </summary>
+		[Fact]
+		public void ExtraDataReadsEveryEntryAndField()
+		{
+			ExtraDataCollection entries = new ExtraDataCollection();
+			entries.ReadXml(XmlReader.Create(new StringReader("<ExtraDataFields><ExtraData><city>Oslo</city><note /><zip>0150</zip><GuardianResultCode>3</GuardianResultCode><DisplayName>Home</DisplayName></ExtraData><ExtraData><phone>555</phone></ExtraData></ExtraDataFields>")));
+			Assert.Equal(2, entries.Count);
+			Assert.Equal("Oslo", entries[0].fields["city"]);
+			Assert.Equal("0150", entries[0].fields["zip"]);
+			Assert.Equal(3, entries[0].m_GuardianResultCode);
+			Assert.Equal("Home", entries[0].m_extraDataDisplayName);
+			Assert.Equal("555", entries[1].fields["phone"]);
+		}
+
+		/// <summary>
+		/// A folder's copy keeps its path and kind, and with them its invalidation key.
+		/// </summary>
+		[Fact]
+		public void FolderCopiesKeepPathAndKind()
+		{
+			MailFolder[] folders = { new CalendarFolder("Team", "Shared/Team", false, MailFolder.FolderType.MailFolderType), new ContactFolder("Clients", "Shared/Clients", false) };
+			foreach (MailFolder folder in folders)
+			{
+				MailFolder copy = (MailFolder)folder.Clone();
+				Assert.Equal(folder.get_invalidation_key(), copy.get_invalidation_key());
+				Assert.Equal(folder.folderType, copy.folderType);
+			}
 		}
 
 		/// <summary>

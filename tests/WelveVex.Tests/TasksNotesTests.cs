@@ -34,10 +34,11 @@ namespace WelveVex.Tests
 
 		/// <summary>
 		/// Tasks with their dates, status, priority, progress, reminder, body and categories go
-		/// both ways; changes and deletions follow; one changed on both sides asks, and keeping
-		/// the Outlook copy sends it to the server; a run with no change changes nothing, also after
-		/// a new server task was linked to an equal Outlook one, or to a like one by keeping the
-		/// Outlook version.
+		/// both ways; changes, a priority back to normal among them, and deletions follow; one
+		/// changed on both sides asks, and keeping the Outlook copy sends it to the server; a run
+		/// with no change changes nothing, also after a new server task was linked to an equal
+		/// Outlook one, or to a like one by keeping the Outlook version, or after the Outlook copy
+		/// of a task deleted on the server was kept.
 		/// </summary>
 		[Theory]
 		[InlineData(ServerFixture.NewUrl)]
@@ -67,11 +68,13 @@ namespace WelveVex.Tests
 			Assert.Equal(OlTaskStatus.olTaskComplete, FindTask(desk, "Garden").Status);
 
 			FindTask(desk, "Report").PercentComplete = 80;
+			FindTask(desk, "Report").Importance = OlImportance.olImportanceNormal;
 			FindTask(laptop, "Taxes").Delete();
 			SyncHarness.Sync(desk, deskAccount, GuidMapType.Task);
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Task);
 			SyncHarness.Sync(desk, deskAccount, GuidMapType.Task);
 			Assert.Equal(80, FindTask(laptop, "Report").PercentComplete);
+			Assert.Equal(OlImportance.olImportanceNormal, FindTask(laptop, "Report").Importance);
 			Assert.Null(FindTask(desk, "Taxes"));
 
 			FindTask(desk, "Garden").Body = "Desk notes";
@@ -94,12 +97,21 @@ namespace WelveVex.Tests
 			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Task, OlDefaultFolders.olFolderTasks);
 			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Task, OlDefaultFolders.olFolderTasks);
 			Assert.Equal(OlTaskStatus.olTaskInProgress, FindTask(desk, "Plumber").Status);
+
+			FindTask(laptop, "Garden").Delete();
+			FindTask(desk, "Garden").Body = "Desk notes, kept";
+			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Task);
+			SyncHarness.AssertSyncAsksOnce(desk, deskAccount, GuidMapType.Task, "OK", false);
+			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Task, OlDefaultFolders.olFolderTasks);
+			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Task);
+			Assert.Equal("Desk notes, kept", FindTask(laptop, "Garden").Body);
 		}
 
 		/// <summary>
 		/// Notes with their body, colour and categories go both ways on the newer server; a note
 		/// changed on both sides asks, and keeping the server copy writes it into Outlook; a new
-		/// server note equal to an Outlook one is linked, and the runs after it change nothing.
+		/// server note equal to an Outlook one is linked, and the runs after it change nothing, as
+		/// after the Outlook copy of a note deleted on the server was kept.
 		/// </summary>
 		[Fact]
 		public void NotesGoBothWays()
@@ -140,6 +152,14 @@ namespace WelveVex.Tests
 			SyncHarness.Sync(laptop, laptopAccount, GuidMapType.Note);
 			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Note, OlDefaultFolders.olFolderNotes);
 			SyncHarness.AssertRerunChangesNothing(desk, deskAccount, GuidMapType.Note, OlDefaultFolders.olFolderNotes);
+
+			result.Delete();
+			copy.Body = "Buy milk and bread";
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Note);
+			SyncHarness.AssertSyncAsksOnce(laptop, laptopAccount, GuidMapType.Note, "OK", false);
+			SyncHarness.AssertRerunChangesNothing(laptop, laptopAccount, GuidMapType.Note, OlDefaultFolders.olFolderNotes);
+			SyncHarness.Sync(desk, deskAccount, GuidMapType.Note);
+			Assert.Contains(SyncHarness.Items<OutlookNote>(desk, OlDefaultFolders.olFolderNotes), n => n.Body == "Buy milk and bread");
 		}
 	}
 }

@@ -37,6 +37,7 @@ namespace Microsoft.Office.Interop.Outlook
 		public string HomeAddressStreet { get; set; }
 		public string HomeFaxNumber { get; set; }
 		public string HomeTelephoneNumber { get; set; }
+		public string IMAddress { get; set; }
 		public string ISDNNumber { get; set; }
 		public string JobTitle { get; set; }
 		public string LastName { get; set; }
