@@ -118,7 +118,15 @@ namespace WelveVex.Tests
 				pages.Next();
 				pages.Next();
 				FolderSelection notes = Field<FolderSelection>(wizard, "NotesFolders");
-				using (new FormWatcher(form => form.Text == "Select Folder" && (((ListBox)form.Controls[0]).SelectedIndex = 1) == 1 && FormWatcher.Press(form, "OK")))
+				using (new FormWatcher(form =>
+				{
+					if (form.Text != "Select Folder")
+					{
+						return false;
+					}
+					((ListBox)form.Controls[0]).SelectedIndex = 1;
+					return FormWatcher.Press(form, "OK");
+				}))
 				{
 					((Button)typeof(FolderSelection).GetField("OutlookFolderSelect", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notes)).PerformClick();
 				}
