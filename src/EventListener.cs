@@ -82,7 +82,6 @@ namespace WelveVex
 		{
 			Log.Add("EventListener:Inspector_Close()",LogLevels.DetailedDebug);
 			Log.Flush();
-			int sink_count = eventSinks.Count;
 			int explorerCount = application.Explorers.Count;
 			int inspectorCount = application.Inspectors.Count;
 			if ((explorerCount == 0) && (inspectorCount <= 1) )

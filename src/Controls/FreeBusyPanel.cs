@@ -84,7 +84,7 @@ namespace WelveVex.Controls
 			}
 			set
 			{
-				_baseDateTime = (value).Date;
+				_baseDateTime = value.Date;
 				Point scrollPosistion = this.AutoScrollPosition;
 				// Scrolls to 08:00, which at 60 pixels per hour is 480 pixels; AutoScrollPosition
 				// is set as positive but read back as negative.
@@ -104,16 +104,13 @@ namespace WelveVex.Controls
 			int fontHeight = this.Font.Height + 1;
 			Brush br = new SolidBrush(this.ForeColor);
 			DateTime dt = _baseDateTime;
-			String str = dt.ToLongDateString();
-			str = dt.ToString("t");
-			float strWd = grf.MeasureString(str, this.Font).Width;
 			int drawHourCnt = 1;
 			// One label per hour, 24 in all, shifted by the scroll offset so labels stay over
 			// their hour column.
 			for(float x = 0; x < _pixelsPerHour * 24; x += _pixelsPerHour * drawHourCnt)
 			{
-				str = dt.ToString("t");
-				grf.DrawString(str, this.Font, br, x + this.AutoScrollPosition.X, (float)(_headerHeight-fontHeight));
+				String str = dt.ToString("t");
+				grf.DrawString(str, this.Font, br, x + this.AutoScrollPosition.X, _headerHeight-fontHeight);
 				dt = dt.AddHours(drawHourCnt);
 			}
 			br.Dispose();
@@ -126,25 +123,23 @@ namespace WelveVex.Controls
 			{
 				grf.DrawLine(pen, 0, z, this.Width, z);
 			}
-			Brush br = new SolidBrush(this.ForeColor);
 			for(int k = 0; k < 24; k++)
 			{
 				float x = k * _pixelsPerHour;
 				grf.DrawLine(pen, x + this.AutoScrollPosition.X, _headerHeight, x + this.AutoScrollPosition.X, this.Height);
 			}
 			pen.Dispose();
-			br.Dispose();
 		}
 		private void DrawBusyBlocks(Graphics grf)
 		{
 			SolidBrush br = new SolidBrush(Color.Blue);
 			for(int i = 0; i < _busyBlocksArray.Count; i++)
 			{
-				SortedList ts = _busyBlocksArray[i] as SortedList;
-				for(int j = 0; j < ts.Count; j++)
+				SortedList busyBlocks = _busyBlocksArray[i] as SortedList;
+				for(int j = 0; j < busyBlocks.Count; j++)
 				{
-					DateTime beginDT = (DateTime)ts.GetKey(j);
-					DateTime endDT = (DateTime)ts.GetByIndex(j);
+					DateTime beginDT = (DateTime)busyBlocks.GetKey(j);
+					DateTime endDT = (DateTime)busyBlocks.GetByIndex(j);
 					TimeSpan tsBlock = endDT.Subtract(beginDT);
 					// A block lasting one day (within about 15 minutes) is converted to UTC before
 					// the local shift below, moving its position by the UTC offset twice in total.
@@ -217,14 +212,13 @@ namespace WelveVex.Controls
 			// This clears earlier attendees, so only the one given here is shown afterwards.
 			_busyBlocksArray.Clear();
 
-			string emailAddress = attendeeEmailAddress;
-			string domain = emailAddress.Substring(emailAddress.IndexOf("@")+1);
+			string domain = attendeeEmailAddress.Substring(attendeeEmailAddress.IndexOf("@")+1);
 			FreeBusyAccount fbAccnt = accntTbl[domain] as FreeBusyAccount;
 			if(fbAccnt != null)
 			{
 				if(fbAccnt.ServerSupportsFreeBusy == true)
 				{
-					string email = emailAddress.Substring(0, emailAddress.IndexOf("@"));
+					string email = attendeeEmailAddress.Substring(0, attendeeEmailAddress.IndexOf("@"));
 					_busyBlocksArray.Add(fbAccnt.GetBusyBlocks(email));
 				}
 				else
