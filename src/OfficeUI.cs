@@ -45,7 +45,7 @@ namespace WelveVex
 				PositionInfoClass PositionInfo = PositionInfoClass.LoadFromXml( Environment.GetEnvironmentVariable("HOMEDRIVE") + Environment.GetEnvironmentVariable("HOMEPATH") + "\\Local Settings\\Application Data\\EvbeDex\\WelveVex\\Outlook\\Settings.xml");
 
 				// Create the new bar (kinda like a toolbar strip)
-				SyncCommandBar = (Office.CommandBar)((Outlook._Explorer)currentExplorer).CommandBars.Add("ZallaLio Sync", PositionInfo.position, Type.Missing, true);
+				SyncCommandBar = currentExplorer.CommandBars.Add("ZallaLio Sync", PositionInfo.position, Type.Missing, true);
 
 				SyncCommandBar.RowIndex = PositionInfo.rowIndex;
 				SyncCommandBar.Left = PositionInfo.left;
@@ -185,7 +185,7 @@ namespace WelveVex
 
 				// The final true makes the bar temporary, so Office does not keep it after closing
 				// and it is rebuilt per window.
-				InspectorCommandBar = (Office.CommandBar)((Outlook._Inspector)currentInspector).CommandBars.Add("ZallaLio Availability", Office.MsoBarPosition.msoBarTop, Type.Missing, true);
+				InspectorCommandBar = currentInspector.CommandBars.Add("ZallaLio Availability", Office.MsoBarPosition.msoBarTop, Type.Missing, true);
 				InspectorCommandBar.Visible = true;
 
 				InspectorButton = (Office.CommandBarButton)InspectorCommandBar.Controls.Add(Office.MsoControlType.msoControlButton, Type.Missing, Type.Missing, Type.Missing, true);
@@ -198,7 +198,7 @@ namespace WelveVex
 		{
 			try
 			{
-				((Outlook._Inspector)currentInspector).CommandBars["ZallaLio Availability"].Delete();
+				currentInspector.CommandBars["ZallaLio Availability"].Delete();
 			}
 			catch (Exception) { }
 		}
