@@ -45,7 +45,7 @@ namespace WelveVex
         private Timer timer1;
         private Timer timer2;
         public static bool Active;
-        private EventHandler at;
+        private EventHandler errorHandlers;
         private bool doingEvents;
         /// <summary>
         /// Handlers are combined and removed under a lock on this form, so subscribing from several
@@ -57,14 +57,14 @@ namespace WelveVex
             {
                 lock (this)
                 {
-                    this.at = (EventHandler)Delegate.Combine(this.at, value);
+                    this.errorHandlers = (EventHandler)Delegate.Combine(this.errorHandlers, value);
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    this.at = (EventHandler)Delegate.Remove(this.at, value);
+                    this.errorHandlers = (EventHandler)Delegate.Remove(this.errorHandlers, value);
                 }
             }
         }
@@ -137,7 +137,7 @@ namespace WelveVex
             // Centres the form over the active Outlook explorer, or over the primary screen when
             // there is none. For example, an explorer at Left 100 with Width 1000 and a form 500
             // wide gives Left = 100 + 500 − 250 = 350.
-            Explorer activeExplorer = ((_Application)Connect.applicationObject).ActiveExplorer();
+            Explorer activeExplorer = Connect.applicationObject.ActiveExplorer();
 
             if (activeExplorer == null) {
                 this.Left = Screen.PrimaryScreen.Bounds.Width / 2 - (this.Width / 2);
@@ -415,10 +415,10 @@ namespace WelveVex
                                 Application.DoEvents();
                                 this.SyncCalendars(outlookNameSpace, count.CalendarCount);
                             }
-                            catch (Exception exc2)
+                            catch (Exception exc)
                             {
                                 this.Errored = true;
-                                Log.Add(exc2.Message + "\r\n" + exc2.StackTrace, LogLevels.Exception);
+                                Log.Add(exc.Message + "\r\n" + exc.StackTrace, LogLevels.Exception);
                                 Log.Flush();
                             }
 
@@ -431,10 +431,10 @@ namespace WelveVex
                                 Application.DoEvents();
                                 this.SyncTasks(outlookNameSpace, count.TaskCount);
                             }
-                            catch (Exception exc3)
+                            catch (Exception exc)
                             {
                                 this.Errored = true;
-                                Log.Add(exc3.Message + "\r\n" + exc3.StackTrace, LogLevels.Exception);
+                                Log.Add(exc.Message + "\r\n" + exc.StackTrace, LogLevels.Exception);
                                 Log.Flush();
                             }
 
@@ -450,10 +450,10 @@ namespace WelveVex
                                 // never fire for notes.
                                 this.SyncNotes(outlookNameSpace, 1);
                             }
-                            catch (Exception exc4)
+                            catch (Exception exc)
                             {
                                 this.Errored = true;
-                                Log.Add(exc4.Message + "\r\n" + exc4.StackTrace, LogLevels.Exception);
+                                Log.Add(exc.Message + "\r\n" + exc.StackTrace, LogLevels.Exception);
                                 Log.Flush();
                             }
                         }
@@ -464,10 +464,10 @@ namespace WelveVex
             {
                 this.Errored = true;
             }
-            catch (Exception exc5)
+            catch (Exception exc)
             {
                 this.Errored = true;
-                Log.Add(exc5.Message + "\r\n" + exc5.StackTrace, LogLevels.Exception);
+                Log.Add(exc.Message + "\r\n" + exc.StackTrace, LogLevels.Exception);
                 Log.Flush();
             }
             finally
@@ -629,18 +629,18 @@ namespace WelveVex
                     this.Contact.SubItems[1].Text = "Started";
                     Log.Add("Contacts Starting", LogLevels.NormalDebug);
                     Log.Flush();
-                    MAPIFolder folder1 = null;
+                    MAPIFolder folder = null;
                     if (this._syncInfo.ContactFolderInfo != null)
                     {
-                        folder1 = OutlookNameSpace.GetFolderFromID(this._syncInfo.ContactFolderInfo.EntryID, this._syncInfo.ContactFolderInfo.StoreID);
+                        folder = OutlookNameSpace.GetFolderFromID(this._syncInfo.ContactFolderInfo.EntryID, this._syncInfo.ContactFolderInfo.StoreID);
                     }
                     else
                     {
-                        folder1 = OutlookNameSpace.GetDefaultFolder(OlDefaultFolders.olFolderContacts);
+                        folder = OutlookNameSpace.GetDefaultFolder(OlDefaultFolders.olFolderContacts);
                     }
                     // Uses the folder saved in the sync settings by EntryID and StoreID, and falls
                     // back to Outlook's default contacts folder when none is saved.
-                    Items items = folder1.Items;
+                    Items items = folder.Items;
                     if (this.CancelIfEmpty(SMCount, items.Count, "Contacts", GuidMapType.Contact))
                     {
                         this.Contact.SubItems[1].Text = "Canceled";
@@ -650,7 +650,7 @@ namespace WelveVex
                     else
                     {
                         IZallaLioServer server = ServerManager.CreateServer(new Uri(this._syncInfo.Url));
-                        ISyncronizable thesync = server.CreateContacts(this.applicationObject, OutlookNameSpace, this._syncInfo, folder1, this);
+                        ISyncronizable thesync = server.CreateContacts(this.applicationObject, OutlookNameSpace, this._syncInfo, folder, this);
 
                         thesync.Syncronize(this.Contact);
                         this.Contact.SubItems[1].Text = "Finished";
@@ -685,16 +685,16 @@ namespace WelveVex
                     this.Calendar.SubItems[1].Text = "Started";
                     Log.Add("Calendars Started", LogLevels.NormalDebug);
                     Log.Flush();
-                    MAPIFolder folder1 = null;
+                    MAPIFolder folder = null;
                     if (this._syncInfo.CalendarFolderInfo != null)
                     {
-                        folder1 = OutlookNameSpace.GetFolderFromID(this._syncInfo.CalendarFolderInfo.EntryID, this._syncInfo.CalendarFolderInfo.StoreID);
+                        folder = OutlookNameSpace.GetFolderFromID(this._syncInfo.CalendarFolderInfo.EntryID, this._syncInfo.CalendarFolderInfo.StoreID);
                     }
                     else
                     {
-                        folder1 = OutlookNameSpace.GetDefaultFolder(OlDefaultFolders.olFolderCalendar);
+                        folder = OutlookNameSpace.GetDefaultFolder(OlDefaultFolders.olFolderCalendar);
                     }
-                    Items items = folder1.Items;
+                    Items items = folder.Items;
                     if (this.CancelIfEmpty(SMCount, items.Count, "Appointments", GuidMapType.Calendar))
                     {
                         this.Calendar.SubItems[1].Text = "Canceled";
@@ -704,7 +704,7 @@ namespace WelveVex
                     else
                     {
                         IZallaLioServer server = ServerManager.CreateServer(new Uri(this._syncInfo.Url));
-                        ISyncronizable thesync = server.CreateCalendars(this.applicationObject, OutlookNameSpace, this._syncInfo, folder1, this);
+                        ISyncronizable thesync = server.CreateCalendars(this.applicationObject, OutlookNameSpace, this._syncInfo, folder, this);
 
                         thesync.Syncronize(this.Calendar);
                         this.Calendar.SubItems[1].Text = "Finished";
@@ -737,16 +737,16 @@ namespace WelveVex
                     this.Task.SubItems[1].Text = "Started";
                     Log.Add("Tasks Started", LogLevels.NormalDebug);
                     Log.Flush();
-                    MAPIFolder folder1 = null;
+                    MAPIFolder folder = null;
                     if (this._syncInfo.TaskFolderInfo != null)
                     {
-                        folder1 = OutlookNameSpace.GetFolderFromID(this._syncInfo.TaskFolderInfo.EntryID, this._syncInfo.TaskFolderInfo.StoreID);
+                        folder = OutlookNameSpace.GetFolderFromID(this._syncInfo.TaskFolderInfo.EntryID, this._syncInfo.TaskFolderInfo.StoreID);
                     }
                     else
                     {
-                        folder1 = OutlookNameSpace.GetDefaultFolder(OlDefaultFolders.olFolderTasks);
+                        folder = OutlookNameSpace.GetDefaultFolder(OlDefaultFolders.olFolderTasks);
                     }
-                    Items items = folder1.Items;
+                    Items items = folder.Items;
                     if (this.CancelIfEmpty(SMCount, items.Count, "Tasks", GuidMapType.Task))
                     {
                         this.Task.SubItems[1].Text = "Canceled";
@@ -756,7 +756,7 @@ namespace WelveVex
                     else
                     {
                         IZallaLioServer server = ServerManager.CreateServer(new Uri(this._syncInfo.Url));
-                        ISyncronizable thesync = server.CreateTasks(this.applicationObject, OutlookNameSpace, this._syncInfo, folder1, this);
+                        ISyncronizable thesync = server.CreateTasks(this.applicationObject, OutlookNameSpace, this._syncInfo, folder, this);
 
                         thesync.Syncronize(this.Task);
                         this.Task.SubItems[1].Text = "Finished";
@@ -789,16 +789,16 @@ namespace WelveVex
                     this.NoteView.SubItems[1].Text = "Started";
                     Log.Add("Tasks Started", LogLevels.NormalDebug);
                     Log.Flush();
-                    MAPIFolder folder1 = null;
+                    MAPIFolder folder = null;
                     if (this._syncInfo.NoteFolderInfo != null)
                     {
-                        folder1 = OutlookNameSpace.GetFolderFromID(this._syncInfo.NoteFolderInfo.EntryID, this._syncInfo.NoteFolderInfo.StoreID);
+                        folder = OutlookNameSpace.GetFolderFromID(this._syncInfo.NoteFolderInfo.EntryID, this._syncInfo.NoteFolderInfo.StoreID);
                     }
                     else
                     {
-                        folder1 = OutlookNameSpace.GetDefaultFolder(OlDefaultFolders.olFolderNotes);
+                        folder = OutlookNameSpace.GetDefaultFolder(OlDefaultFolders.olFolderNotes);
                     }
-                    Items items = folder1.Items;
+                    Items items = folder.Items;
                     if (this.CancelIfEmpty(SMCount, items.Count, "Notes", GuidMapType.Note))
                     {
                         this.NoteView.SubItems[1].Text = "Canceled";
@@ -808,7 +808,7 @@ namespace WelveVex
                     else
                     {
                         IZallaLioServer server = ServerManager.CreateServer(new Uri(this._syncInfo.Url));
-                        ISyncronizable thesync = server.CreateNotes(this.applicationObject, OutlookNameSpace, this._syncInfo, folder1, this);
+                        ISyncronizable thesync = server.CreateNotes(this.applicationObject, OutlookNameSpace, this._syncInfo, folder, this);
 
                         // The server object may return no notes syncer. The row still reads
                         // "Finished" in that case.
@@ -846,7 +846,7 @@ namespace WelveVex
         /// </summary>
         private bool CancelIfEmpty(int SMCount, int OutlookCount, string DisplayName, GuidMapType Type)
         {
-            bool flag = false;
+            bool cancel = false;
             // The mapper count must be above 1, so a map with zero or one entry never prompts. For
             // example, Outlook 0, server 5, map 3 shows the prompt; Outlook 0, server 5, map 1
             // does not.
@@ -861,28 +861,28 @@ namespace WelveVex
                 }
                 if (result == DialogResult.Cancel)
                 {
-                    flag = true;
+                    cancel = true;
                     Log.Add(DisplayName + " are empty in Outlook. User chose to clear.", LogLevels.NormalDebug);
                     Log.Flush();
                 }
             }
             if (((SMCount == 0) && (this._syncInfo.GuidMapper.Count(Type) > 1)) && (OutlookCount > 0))
             {
-                DialogResult result1 = MessageBox.Show("Your ZallaLio " + DisplayName + " have all been removed. Do you wish to re-import them from Outlook?\r\n\r\nNote: Selecting 'No' will remove all of your " + DisplayName + " in Outlook!", "Re-import?", MessageBoxButtons.YesNoCancel);
-                if (result1 == DialogResult.Yes)
+                DialogResult result = MessageBox.Show("Your ZallaLio " + DisplayName + " have all been removed. Do you wish to re-import them from Outlook?\r\n\r\nNote: Selecting 'No' will remove all of your " + DisplayName + " in Outlook!", "Re-import?", MessageBoxButtons.YesNoCancel);
+                if (result == DialogResult.Yes)
                 {
                     this._syncInfo.GuidMapper.Clear(Type);
                     Log.Add(DisplayName + " are empty in ZallaLio. User chose to re-import.", LogLevels.NormalDebug);
                     Log.Flush();
                 }
-                if (result1 == DialogResult.Cancel)
+                if (result == DialogResult.Cancel)
                 {
-                    flag = true;
+                    cancel = true;
                     Log.Add(DisplayName + " are empty in ZallaLio. User chose to clear.", LogLevels.NormalDebug);
                     Log.Flush();
                 }
             }
-            return flag;
+            return cancel;
         }
 
         /// <summary>
@@ -1047,9 +1047,9 @@ namespace WelveVex
         /// </summary>
         private void ErrorEvent()
         {
-            if (this.at != null)
+            if (this.errorHandlers != null)
             {
-                this.at(this, EventArgs.Empty);
+                this.errorHandlers(this, EventArgs.Empty);
             }
         }
 
