@@ -21,20 +21,20 @@ namespace WelveVex
 		/// </summary>
 		public CalendarFolder()
 		{
-			val_items = new CalendarItems();
+			_items = new CalendarItems();
 		}
 
 
 		public CalendarFolder(string _name, string _fullpath, bool _isdefault) : base(_name, _fullpath, _isdefault)
 		{
-			val_items = new CalendarItems();
+			_items = new CalendarItems();
 			base.folderType = MailFolder.FolderType.CalendarFolderType;
 		}
 
 
 		public CalendarFolder(string _name, string _fullpath, bool _isdefault, FolderType _inType) : base(_name, _fullpath, _isdefault)
 		{
-			val_items = new CalendarItems();
+			_items = new CalendarItems();
 			base.folderType = _inType;
 		}
 
@@ -71,8 +71,7 @@ namespace WelveVex
 		/// </summary>
 		public override string get_invalidation_key()
 		{
-			string text = this.full_path;
-			return "c" + text;
+			return "c" + this.full_path;
 		}
 
 
@@ -82,11 +81,11 @@ namespace WelveVex
 		/// </summary>
 		public new CalendarFolder.CalendarItems items()
 		{
-			return (CalendarFolder.CalendarItems)this.val_items;
+			return this._items;
 		}
 
 
-		private CalendarItems val_items;
+		private CalendarItems _items;
 
 		public class CalendarItems : MailItems, IList, ICollection, IEnumerable, IZallaLioCollection
 		{

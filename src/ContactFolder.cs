@@ -14,11 +14,11 @@ namespace WelveVex {
 		/// Leaves folderType at the base default.
 		/// </summary>
 		public ContactFolder() {
-			val_items = new ContactItems();
+			_items = new ContactItems();
 		}
 
 		public ContactFolder(string _name, string _fullpath, bool _isdefault) : base(_name, _fullpath, _isdefault) {
-			val_items = new ContactItems();
+			_items = new ContactItems();
 			folderType = FolderType.ContactsFolderType;
 		}
 
@@ -28,39 +28,38 @@ namespace WelveVex {
 		/// </summary>
 		public override object clone_folder() {
 
-			ContactFolder val = new ContactFolder();
-			val.emailaddress = this.emailaddress;
-			val.is_public = this.is_public;
-			val.is_shared = this.is_shared;
-			val.isdefault = this.isdefault;
-			val.name = this.name;
-			val.full_path = this.full_path;
-			val.folderType = this.folderType;
-			val.pabnum_emailaddress = this.pabnum_emailaddress;
-			val.pabnum_firstname = this.pabnum_firstname;
-			val.pabnum_lastname = this.pabnum_lastname;
-			val.sharing_ActualOwner = this.sharing_ActualOwner;
-			val.sharing_ActualOwnerFriendlyName = this.sharing_ActualOwnerFriendlyName;
-			val.sharing_syncfilter = this.sharing_syncfilter;
-			val.su_displayname = this.su_displayname;
-			val.su_firstname = this.su_firstname;
-			val.su_lastname = this.su_lastname;
-			val.username = this.username;
-			val.tasksFolderID = this.tasksFolderID;
-			val.notesFolderID = this.notesFolderID;
-			return val;
+			ContactFolder contactfolder = new ContactFolder();
+			contactfolder.emailaddress = this.emailaddress;
+			contactfolder.is_public = this.is_public;
+			contactfolder.is_shared = this.is_shared;
+			contactfolder.isdefault = this.isdefault;
+			contactfolder.name = this.name;
+			contactfolder.full_path = this.full_path;
+			contactfolder.folderType = this.folderType;
+			contactfolder.pabnum_emailaddress = this.pabnum_emailaddress;
+			contactfolder.pabnum_firstname = this.pabnum_firstname;
+			contactfolder.pabnum_lastname = this.pabnum_lastname;
+			contactfolder.sharing_ActualOwner = this.sharing_ActualOwner;
+			contactfolder.sharing_ActualOwnerFriendlyName = this.sharing_ActualOwnerFriendlyName;
+			contactfolder.sharing_syncfilter = this.sharing_syncfilter;
+			contactfolder.su_displayname = this.su_displayname;
+			contactfolder.su_firstname = this.su_firstname;
+			contactfolder.su_lastname = this.su_lastname;
+			contactfolder.username = this.username;
+			contactfolder.tasksFolderID = this.tasksFolderID;
+			contactfolder.notesFolderID = this.notesFolderID;
+			return contactfolder;
 		}
 
 		/// <summary>
 		/// Example: a full_path of "Work/Contacts" gives "cWork/Contacts".
 		/// </summary>
 		public override string get_invalidation_key() {
-			string text = full_path;
-			return ("c" + text);
+			return ("c" + full_path);
 		}
 
 		public new ContactItems items() {
-			return (ContactItems)val_items;
+			return _items;
 		}
 
 		public class ContactItems : MailItems, IList, ICollection, IEnumerable, IZallaLioCollection {
@@ -82,7 +81,7 @@ namespace WelveVex {
 			}
 		}
 
-		private ContactItems val_items;
+		private ContactItems _items;
 
 	}
 }
