@@ -435,30 +435,30 @@ namespace WelveVex
         /// </summary>
         string HashCalendarItem(CalendarItem ci)
         {
-            StringBuilder inputBytes = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
 
-            inputBytes.Append(ci.description);
-            inputBytes.Append(ci.endDate);
-            inputBytes.Append(ci.location);
-            inputBytes.Append(ci.reminder);
-            inputBytes.Append(ci.startDate);
-            inputBytes.Append(ci.subject);
-            inputBytes.Append(ci.daily);
-            inputBytes.Append(ci.dayofmonth);
-            inputBytes.Append(ci.daysofweek);
-            inputBytes.Append(ci.interval);
-            inputBytes.Append(ci.monthly);
-            inputBytes.Append(ci.monthyear);
-            inputBytes.Append(ci.nthday);
-            inputBytes.Append(ci.recurring);
-            inputBytes.Append(ci.occurrences);
-            inputBytes.Append(ci.setpos);
-            inputBytes.Append(ci.weekly);
-            inputBytes.Append(ci.yearly);
-            inputBytes.Append(ci.categories);
-            inputBytes.Append(string.Join(";", ci.invities));
+            sb.Append(ci.description);
+            sb.Append(ci.endDate);
+            sb.Append(ci.location);
+            sb.Append(ci.reminder);
+            sb.Append(ci.startDate);
+            sb.Append(ci.subject);
+            sb.Append(ci.daily);
+            sb.Append(ci.dayofmonth);
+            sb.Append(ci.daysofweek);
+            sb.Append(ci.interval);
+            sb.Append(ci.monthly);
+            sb.Append(ci.monthyear);
+            sb.Append(ci.nthday);
+            sb.Append(ci.recurring);
+            sb.Append(ci.occurrences);
+            sb.Append(ci.setpos);
+            sb.Append(ci.weekly);
+            sb.Append(ci.yearly);
+            sb.Append(ci.categories);
+            sb.Append(string.Join(";", ci.invities));
             
-            return TextConverter.HashString(inputBytes.ToString()).ToString();
+            return TextConverter.HashString(sb.ToString()).ToString();
         }
 
         CalendarItem OutlookItemtoCalendarItem(AppointmentItem item)
@@ -802,31 +802,31 @@ namespace WelveVex
         {
             AppointmentItem o1 = oApp.CreateItem(OlItemType.olAppointmentItem) as AppointmentItem;
             CalendarItemtoOutlookItem(item1, ref o1);
-            CalendarItem ti1 = OutlookItemtoCalendarItem(o1);
+            CalendarItem ci1 = OutlookItemtoCalendarItem(o1);
 
             AppointmentItem o2 = oApp.CreateItem(OlItemType.olAppointmentItem) as AppointmentItem;
             CalendarItemtoOutlookItem(item2, ref o2);
-            CalendarItem ti2 = OutlookItemtoCalendarItem(o2);
+            CalendarItem ci2 = OutlookItemtoCalendarItem(o2);
 
-            if (ti1.daily != ti2.daily) return false;
-            if (ti1.dayofmonth != ti2.dayofmonth) return false;
-            if (ti1.daysofweek != ti2.daysofweek) return false;
-            if (ti1.description != ti2.description) return false;
-            if (ti1.endDate != ti2.endDate) return false;
-            if (ti1.interval != ti2.interval) return false;
-            if (ti1.location != ti2.location) return false;
-            if (ti1.monthly != ti2.monthly) return false;
-            if (ti1.monthyear != ti2.monthyear) return false;
-            if (ti1.nthday != ti2.nthday) return false;
-            if (ti1.occurrences != ti2.occurrences) return false;
-            if (ti1.recurring != ti2.recurring) return false;
-            if (ti1.setpos != ti2.setpos) return false;
-            if (ti1.startDate != ti2.startDate) return false;
-            if (ti1.subject != ti2.subject) return false;
-            if (ti1.until != ti2.until) return false;
-            if (ti1.weekly != ti2.weekly) return false;
-            if (ti1.yearly != ti2.yearly) return false;
-            if (ti1.categories != ti2.categories) return false;
+            if (ci1.daily != ci2.daily) return false;
+            if (ci1.dayofmonth != ci2.dayofmonth) return false;
+            if (ci1.daysofweek != ci2.daysofweek) return false;
+            if (ci1.description != ci2.description) return false;
+            if (ci1.endDate != ci2.endDate) return false;
+            if (ci1.interval != ci2.interval) return false;
+            if (ci1.location != ci2.location) return false;
+            if (ci1.monthly != ci2.monthly) return false;
+            if (ci1.monthyear != ci2.monthyear) return false;
+            if (ci1.nthday != ci2.nthday) return false;
+            if (ci1.occurrences != ci2.occurrences) return false;
+            if (ci1.recurring != ci2.recurring) return false;
+            if (ci1.setpos != ci2.setpos) return false;
+            if (ci1.startDate != ci2.startDate) return false;
+            if (ci1.subject != ci2.subject) return false;
+            if (ci1.until != ci2.until) return false;
+            if (ci1.weekly != ci2.weekly) return false;
+            if (ci1.yearly != ci2.yearly) return false;
+            if (ci1.categories != ci2.categories) return false;
 
             return true;
         }

@@ -57,23 +57,23 @@ namespace WelveVex
             // read are logged and skipped, so one bad item does not stop the scan.
             Hashtable outlookMap = new Hashtable();
 
-            object oCnt = oItems.GetFirst();
+            object item = oItems.GetFirst();
 
-            while (oCnt != null)
+            while (item != null)
             {
                 try
                 {
-                    if (oCnt is AppointmentItem)
-                        outlookMap[(oCnt as AppointmentItem).EntryID] = oCnt;
+                    if (item is AppointmentItem)
+                        outlookMap[(item as AppointmentItem).EntryID] = item;
                     // GetNext is called in both the success path and the catch block. Without it
                     // in the catch, a failing item would make the loop spin on the same object.
-                    oCnt = oItems.GetNext();
+                    item = oItems.GetNext();
                 }
                 catch (Exception ex)
                 {
                     Log.Add(ex.ToString(), LogLevels.Exception);
                     Log.Flush();
-                    oCnt = oItems.GetNext();
+                    item = oItems.GetNext();
                 }
             }
 
@@ -124,7 +124,7 @@ namespace WelveVex
                                         conflict.ShowDialog(conflictOwner);
                                         if (conflict.Result == ConflictResult.Export)
                                         {
-                                            UpdateOLCalendarWithSM(gcr, (AppointmentItem)oItem, _syncInfo.GuidMapper, map);
+                                            UpdateOLCalendarWithSM(gcr, oItem, _syncInfo.GuidMapper, map);
                                         }
                                         else if (conflict.Result == ConflictResult.Import)
                                             UpdateSMCalendarWithOL(calendarMetaInfo.Guid, ol, olHash, map);
@@ -132,8 +132,8 @@ namespace WelveVex
                                 }
                                 else
                                 {
-                                    GetCalendarResult gcr1 = GetCalendarFromSM(calendarMetaInfo.Guid);
-                                    UpdateOLCalendarWithSM(gcr1, (AppointmentItem)oItem, _syncInfo.GuidMapper, map);
+                                    GetCalendarResult gcr = GetCalendarFromSM(calendarMetaInfo.Guid);
+                                    UpdateOLCalendarWithSM(gcr, oItem, _syncInfo.GuidMapper, map);
                                 }
                             }
                             else 
@@ -233,7 +233,7 @@ namespace WelveVex
                                 continue;
                             outlookMap.Remove(selectedItem.guid);
 
-                            UpdateOLCalendarWithSM(gcr, (AppointmentItem)oItem, _syncInfo.GuidMapper, map);
+                            UpdateOLCalendarWithSM(gcr, oItem, _syncInfo.GuidMapper, map);
                             continue;
                         }
                         else
@@ -808,13 +808,13 @@ namespace WelveVex
             // data, so the next run compares like with like.
             CalendarItem newOlItem = OutlookItemtoCalendarItem(oItem);
 
-            GuidMap drm = guidMapper.CreateMap(GuidMapType.Calendar);
-            drm.OutlookHash = HashCalendarItem(newOlItem);
-            drm.ZallaLioHash = gcr.Hash;
-            drm.ZallaLioGuid = newSmItem.guid;
-            drm.OutlookGuid = oItem.EntryID;
+            GuidMap map = guidMapper.CreateMap(GuidMapType.Calendar);
+            map.OutlookHash = HashCalendarItem(newOlItem);
+            map.ZallaLioHash = gcr.Hash;
+            map.ZallaLioGuid = newSmItem.guid;
+            map.OutlookGuid = oItem.EntryID;
 
-            return drm;
+            return map;
         }
 
         /// <summary>
