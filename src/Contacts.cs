@@ -119,7 +119,7 @@ namespace WelveVex
             }
 
             Outlook.Items oItems = oContacts.Items;
-            Outlook.ContactItem oItem = oItems.GetFirst() as Outlook.ContactItem;
+            Outlook.ContactItem oItem;
 
             // List of all that we encounter
             Hashtable htCiOutlook = new Hashtable();

@@ -61,13 +61,12 @@ namespace WelveVex
 			}
 
 			outlook.Items items = oContacts.Items;
-			outlook.ContactItem iTest = items.GetFirst() as outlook.ContactItem;
 
 			Hashtable htOutlookMap = new Hashtable();
-			Hashtable htOutlookMap2 = new Hashtable();
+			Hashtable possibleMatches = new Hashtable();
 
 			// Indexes every desktop contact by EntryID. htOutlookMap holds the live COM item, and
-			// htOutlookMap2 holds a snapshot used for matching. Non-contact items such as
+			// possibleMatches holds a snapshot used for matching. Non-contact items such as
 			// distribution lists are skipped.
 			object o = items.GetFirst();
 			while(o != null)
@@ -79,7 +78,7 @@ namespace WelveVex
 					if(o is outlook.ContactItem)
 					{
 						htOutlookMap[(o as outlook.ContactItem).EntryID] = o;
-						htOutlookMap2[(o as outlook.ContactItem).EntryID] = OutlookItemtoContactItem(o as outlook.ContactItem); 
+						possibleMatches[(o as outlook.ContactItem).EntryID] = OutlookItemtoContactItem(o as outlook.ContactItem); 
 					}
 					o = items.GetNext();
 				}
@@ -236,7 +235,7 @@ namespace WelveVex
 
 						GetContactResult contactResult = GetContactFromSM( metaInfo.Guid );
 
-						ContactItem[] cis = PossibleMaps(htOutlookMap2, UnExContact(contactResult.ExContact), _syncInfo.GuidMapper);
+						ContactItem[] cis = PossibleMaps(possibleMatches, UnExContact(contactResult.ExContact), _syncInfo.GuidMapper);
 
 						Log.Add("Got possible maps", LogLevels.DetailedDebug);
 						Log.Flush();
@@ -382,7 +381,7 @@ namespace WelveVex
 
 			// now go thru the remaining items in the outlook map
 
-			foreach( string guid in ((ICollection)htOutlookMap.Keys))
+			foreach( string guid in htOutlookMap.Keys)
 			{
 				try 
 				{
@@ -624,8 +623,6 @@ namespace WelveVex
 		/// </summary>
 		private string HashContactItem(ContactItem ci)
 		{
-			string hash = "";
-
 			StringBuilder builder = new StringBuilder();
 			builder.Append(ci.displayName);
 			builder.Append(ci.email);
@@ -665,8 +662,7 @@ namespace WelveVex
 			
 			// Any change to HashString output invalidates all stored OutlookHash values in the
 			// same way.
-			hash = TextConverter.HashString( builder.ToString() ).ToString();
-			return hash;
+			return TextConverter.HashString( builder.ToString() ).ToString();
 		}
 
 		public void Syncronize(ListViewItem listViewItem)
@@ -1157,7 +1153,7 @@ namespace WelveVex
 						// the user.
 						if( this.ContactItemsEqual(ci, original) )
 						{
-							// The matched entry is taken out of htOutlookMap2 so that a later
+							// The matched entry is taken out of possibleMatches so that a later
 							// server contact cannot be offered the same desktop contact again.
 							htCI.Remove(s);
 							return new ContactItem[] {ci};
