@@ -29,8 +29,7 @@ namespace WelveVex
         int charCount = utf8Decode.GetCharCount(todecode_byte, 0, todecode_byte.Length);
         char[] decoded_char = new char[charCount];
         utf8Decode.GetChars(todecode_byte, 0, todecode_byte.Length, decoded_char, 0);
-        string result = new String(decoded_char);
-        return result;
+        return new String(decoded_char);
       }
       catch (Exception e)
       {
@@ -47,12 +46,8 @@ namespace WelveVex
     {
       try
       {
-        byte[] encData_byte = new byte[data.Length];
-        // GetBytes replaces the array allocated on the line above; the UTF-8 length can differ
-        // from the char count.
-        encData_byte = System.Text.Encoding.UTF8.GetBytes(data);
-        string encodedData = Convert.ToBase64String(encData_byte);
-        return encodedData;
+        byte[] encData_byte = System.Text.Encoding.UTF8.GetBytes(data);
+        return Convert.ToBase64String(encData_byte);
       }
       catch (Exception e)
       {
