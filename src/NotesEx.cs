@@ -47,14 +47,14 @@ namespace WelveVex
         this._folder = this._namespace.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderNotes);
       }
 
-      Outlook.Items sms = this._folder.Items;
-      Outlook.NoteItem olItem = sms.GetFirst() as Outlook.NoteItem;
+      Outlook.Items items = this._folder.Items;
+      Outlook.NoteItem olItem;
 
       // Keyed by EntryID. Only NoteItem objects are stored, so lookups cast back to
       // Outlook.NoteItem.
       Hashtable outlookitems = new Hashtable();
 
-      object o = sms.GetFirst();
+      object o = items.GetFirst();
       while (o != null)
       {
         try
@@ -67,12 +67,12 @@ namespace WelveVex
           {
             outlookitems[(o as Outlook.NoteItem).EntryID] = o;
           }
-          o = sms.GetNext();
+          o = items.GetNext();
         }
         catch (Exception e)
         {
           // Advance even after a failure, so one unreadable item does not end the scan.
-          o = sms.GetNext();
+          o = items.GetNext();
           Log.Add(e.ToString(), LogLevels.Exception);
           Log.Flush();
         }
@@ -104,8 +104,8 @@ namespace WelveVex
               olItem = outlookitems[gmap.OutlookGuid] as Outlook.NoteItem;
               if (olItem != null)
               {
-                NoteItem smNote = this.OutlookItemtoNoteItem(olItem);
-                string oldohash = this.HashNoteItem(smNote);
+                NoteItem olNote = this.OutlookItemtoNoteItem(olItem);
+                string oldohash = this.HashNoteItem(olNote);
 
                 // Both sides changed since the last sync, so the user must choose.
                 if (oldohash != gmap.OutlookHash)
@@ -115,7 +115,7 @@ namespace WelveVex
 
                   using (new EnableThemingInScope(true))
                   {
-                    Conflict c = new Conflict(this.NoteToArrayList(this.UnExNote(final.ExNote)), new ArrayList[] { this.NoteToArrayList(smNote) });
+                    Conflict c = new Conflict(this.NoteToArrayList(this.UnExNote(final.ExNote)), new ArrayList[] { this.NoteToArrayList(olNote) });
                     c.SetMessage("You have made changes to a note in both ZallaLio and Outlook, which do you want to keep?");
                     c.HideSkipAndNew();
                     c.CreateControl();
@@ -129,7 +129,7 @@ namespace WelveVex
                     }
                     else if (c.Result == ConflictResult.Import)
                     {
-                      this.UpdateSMNoteWithOL(meta.Guid, smNote, oldohash, gmap);
+                      this.UpdateSMNoteWithOL(meta.Guid, olNote, oldohash, gmap);
                     }
                   }
 
@@ -176,11 +176,11 @@ namespace WelveVex
               olItem = outlookitems[gmap.OutlookGuid] as Outlook.NoteItem;
               if (olItem != null)
               {
-                NoteItem smNote = this.OutlookItemtoNoteItem(olItem);
-                string newohash = this.HashNoteItem(smNote);
+                NoteItem olNote = this.OutlookItemtoNoteItem(olItem);
+                string newohash = this.HashNoteItem(olNote);
                 if (newohash != gmap.OutlookHash)
                 {
-                  this.UpdateSMNoteWithOL(meta.Guid, smNote, newohash, gmap);
+                  this.UpdateSMNoteWithOL(meta.Guid, olNote, newohash, gmap);
                 }
               }
               else
@@ -315,8 +315,8 @@ namespace WelveVex
             olItem = outlookitems[map.OutlookGuid] as Outlook.NoteItem;
             if (olItem != null)
             {
-              NoteItem smNote = this.OutlookItemtoNoteItem(olItem);
-              string newohash = this.HashNoteItem(smNote);
+              NoteItem olNote = this.OutlookItemtoNoteItem(olItem);
+              string newohash = this.HashNoteItem(olNote);
               // Outlook is unchanged since the last sync, so the server deletion is applied
               // locally without asking.
               if (newohash == map.OutlookHash)
@@ -327,7 +327,7 @@ namespace WelveVex
               else
               {
                 //ask the user...
-                Conflict c = new Conflict(this.NoteToArrayList(smNote), new ArrayList[0]);
+                Conflict c = new Conflict(this.NoteToArrayList(olNote), new ArrayList[0]);
                 c.SetMessage("You have deleted a note from ZallaLio and modified the same note in Outlook, which change should have priority?");
                 c.HideSkipAndNew();
                 c.SwapRadioButtonCaptions();
@@ -337,7 +337,7 @@ namespace WelveVex
                 // map.
                 if (c.Result == ConflictResult.Export)
                 {
-                  this.AddNoteToSM(smNote, map);
+                  this.AddNoteToSM(olNote, map);
                   map.OutlookHash = newohash;
                   map.ZallaLioGuid = olItem.EntryID;
                 }
@@ -354,10 +354,10 @@ namespace WelveVex
             olItem = outlookitems[entryid] as Outlook.NoteItem;
             if (olItem != null)
             {
-              NoteItem smNote = this.OutlookItemtoNoteItem(olItem);
+              NoteItem olNote = this.OutlookItemtoNoteItem(olItem);
               map = this._syncInfo.GuidMapper.CreateMap(GuidMapType.Note);
-              this.AddNoteToSM(smNote, map);
-              map.OutlookHash = this.HashNoteItem(smNote);
+              this.AddNoteToSM(olNote, map);
+              map.OutlookHash = this.HashNoteItem(olNote);
               // The server guid equals the EntryID because AddNoteToSM sends ni.guid, which
               // OutlookItemtoNoteItem filled from EntryID.
               map.ZallaLioGuid = olItem.EntryID;
@@ -395,7 +395,7 @@ namespace WelveVex
         }
       }
 
-      sms = null;
+      items = null;
     }
 
     /// <summary>
@@ -404,13 +404,13 @@ namespace WelveVex
     /// </summary>
     private void AddNoteToSM(NoteItem ni, GuidMap gmap)
     {
-      ZallaLioService.AddNoteResult gnir = this._serviceWrapper.Service.AddNoteEx(this._syncInfo.Username, this._syncInfo.Password, this._syncInfo.NoteFolderInfo.ZallaLioFolder.OwnerName, this.ExNote(ni));
-      if (gnir.Result == false)
+      ZallaLioService.AddNoteResult ar = this._serviceWrapper.Service.AddNoteEx(this._syncInfo.Username, this._syncInfo.Password, this._syncInfo.NoteFolderInfo.ZallaLioFolder.OwnerName, this.ExNote(ni));
+      if (ar.Result == false)
       {
-        throw new Exception("ZallaLioService.AddNote() has failed: " + gnir.Message);
+        throw new Exception("ZallaLioService.AddNote() has failed: " + ar.Message);
       }
 
-      gmap.ZallaLioHash = gnir.Hash;
+      gmap.ZallaLioHash = ar.Hash;
     }
 
     private void DeleteNoteInSM(string guid)
@@ -490,11 +490,11 @@ namespace WelveVex
       }
       catch (Exception) { }
 
-      NoteItem tempsmItem = this.OutlookItemtoNoteItem(oItem);
+      NoteItem olNote = this.OutlookItemtoNoteItem(oItem);
 
       GuidMap res = guidMapper.CreateMap(GuidMapType.Note);
       res.OutlookGuid = oItem.EntryID;
-      res.OutlookHash = this.HashNoteItem(tempsmItem);
+      res.OutlookHash = this.HashNoteItem(olNote);
       res.ZallaLioHash = gnr.Hash;
       res.ZallaLioGuid = this.UnExNote(gnr.ExNote).guid;
 
