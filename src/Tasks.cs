@@ -67,10 +67,7 @@ namespace WelveVex
 				{
 					if (TaskItemsEqual(ti, original))
 					{
-						TaskItem[] rti = new TaskItem[1];
-						rti[0] = ti;
-
-						return rti;
+						return new TaskItem[] { ti };
 					}
 
 					if (ti.subject.Length > 0 && ti.subject.Length > 0 && ti.subject == original.subject && ti.dueDate == original.dueDate)
@@ -97,12 +94,10 @@ namespace WelveVex
 			if (_syncInfo.TaskFolderInfo != null)
 				oTasks = oNs.GetFolderFromID(_syncInfo.TaskFolderInfo.EntryID, _syncInfo.TaskFolderInfo.StoreID);
 			else
-				oTasks = (schemasMicrosoftComOfficeOutlook.MAPIFolder)oNs.GetDefaultFolder(schemasMicrosoftComOfficeOutlook.OlDefaultFolders.olFolderTasks);
+				oTasks = oNs.GetDefaultFolder(schemasMicrosoftComOfficeOutlook.OlDefaultFolders.olFolderTasks);
 			// The folder is fetched again on every sync so that a changed folder choice in
 			// _syncInfo takes effect.
 			schemasMicrosoftComOfficeOutlook.Items oItems = oTasks.Items;
-
-			schemasMicrosoftComOfficeOutlook.TaskItem oTask = oItems.GetFirst() as schemasMicrosoftComOfficeOutlook.TaskItem;
 
 			// Fill the outlook Tasks hashtable
 			Hashtable outlookTasks = new Hashtable();
@@ -175,7 +170,7 @@ namespace WelveVex
                                     //
                                     // The outlook task has been changed as well.
 
-                                    ZallaLioService.GetTaskResult gofResult = GetTaskFromSM(tmi.Guid);
+                                    ZallaLioService.GetTaskResult gtr = GetTaskFromSM(tmi.Guid);
 
                                     // Conflict dialog
                                     EnableThemingInScope enableThemingInScope = new EnableThemingInScope(true);
@@ -183,7 +178,7 @@ namespace WelveVex
                                     // shown.
                                     using (enableThemingInScope)
                                     {
-                                        Conflict cf = new Conflict(TaskToArrayList(UnExTask(gofResult.ExTask)), new ArrayList[] { TaskToArrayList(outlookObjectToCheck) });
+                                        Conflict cf = new Conflict(TaskToArrayList(UnExTask(gtr.ExTask)), new ArrayList[] { TaskToArrayList(outlookObjectToCheck) });
                                         cf.SetMessage("You have made changes to a task in both ZallaLio and Outlook, which do you want to keep?");
                                         cf.HideSkipAndNew();
                                         cf.CreateControl();
@@ -194,7 +189,7 @@ namespace WelveVex
                                         if (cf.Result == ConflictResult.Export)
                                         {
                                             // use sms version
-                                            UpdateOLTaskWithSM(gofResult, outlookTask, gmap);
+                                            UpdateOLTaskWithSM(gtr, outlookTask, gmap);
                                         }
                                         else if (cf.Result == ConflictResult.Import)
                                         {
@@ -206,9 +201,9 @@ namespace WelveVex
                                 else // NO Conflict, Simply update with the changes from SM.
                                 {
                                     // UPDATE
-                                    ZallaLioService.GetTaskResult gofResult = GetTaskFromSM(tmi.Guid);
+                                    ZallaLioService.GetTaskResult gtr = GetTaskFromSM(tmi.Guid);
 
-                                    UpdateOLTaskWithSM(gofResult, outlookTask, gmap);
+                                    UpdateOLTaskWithSM(gtr, outlookTask, gmap);
                                 }
                             }
                             else
@@ -218,14 +213,14 @@ namespace WelveVex
                                 // Keep the SMer or the deleted OL?
 
                                 // Conflict dialog
-                                ZallaLioService.GetTaskResult gofResult = GetTaskFromSM(tmi.Guid);
+                                ZallaLioService.GetTaskResult gtr = GetTaskFromSM(tmi.Guid);
 
                                 EnableThemingInScope enableThemingInScope = new EnableThemingInScope(true);
                                 using (enableThemingInScope)
                                 {
                                     // The Outlook side is empty because that task no longer exists
                                     // there.
-                                    Conflict cf = new Conflict(TaskToArrayList(UnExTask(gofResult.ExTask)), new ArrayList[] { });
+                                    Conflict cf = new Conflict(TaskToArrayList(UnExTask(gtr.ExTask)), new ArrayList[] { });
                                     cf.SetMessage("You have deleted a task from Outlook and modified the same task in ZallaLio, which change should have priority?");
                                     cf.HideSkipAndNew();
                                     cf.CreateControl();
@@ -245,7 +240,7 @@ namespace WelveVex
                                     {
                                         // use OLer
                                         // create in outlook again
-                                        gmap = CreateNewTaskInOutlook(gofResult, _syncInfo.GuidMapper);
+                                        gmap = CreateNewTaskInOutlook(gtr, _syncInfo.GuidMapper);
                                     }
                                 }
                             }
@@ -283,23 +278,23 @@ namespace WelveVex
                         // A server GUID with no map means a task that is new on the server.
                         // Possible matches in Outlook are looked for first so that the same task
                         // is not duplicated.
-                        ZallaLioService.GetTaskResult gofResult = GetTaskFromSM(tmi.Guid);
+                        ZallaLioService.GetTaskResult gtr = GetTaskFromSM(tmi.Guid);
 
-                        TaskItem[] tis = PossibleMaps(outlookTasks, UnExTask(gofResult.ExTask), _syncInfo.GuidMapper);
+                        TaskItem[] tis = PossibleMaps(outlookTasks, UnExTask(gtr.ExTask), _syncInfo.GuidMapper);
 
                         // select which task
-                        bool cnew = true;
-                        bool ccontinue = true;
+                        bool create = true;
+                        bool import = true;
                         int selectedTask = 0;
 
-                        // An exact single match is linked without asking. Here cnew=false and
-                        // ccontinue=true lead to the Import branch below, which pushes the Outlook
+                        // An exact single match is linked without asking. Here create=false and
+                        // import=true lead to the Import branch below, which pushes the Outlook
                         // copy to the server.
-                        if (tis.Length == 1 && TaskItemsEqual(UnExTask(gofResult.ExTask), tis[0]))
+                        if (tis.Length == 1 && TaskItemsEqual(UnExTask(gtr.ExTask), tis[0]))
                         {
                             selectedTask = 0;
-                            ccontinue = true;
-                            cnew = false;
+                            import = true;
+                            create = false;
                         }
                         else if (tis.Length > 0)
                         {
@@ -313,7 +308,7 @@ namespace WelveVex
                             EnableThemingInScope enableThemingInScope = new EnableThemingInScope(true);
                             using (enableThemingInScope)
                             {
-                                Conflict cf = new Conflict(TaskToArrayList(UnExTask(gofResult.ExTask)), content);
+                                Conflict cf = new Conflict(TaskToArrayList(UnExTask(gtr.ExTask)), content);
                                 cf.SetMessage("A new task in ZallaLio is similar to one or more task in Outlook. Please choose which to use.");
                                 cf.CreateControl();
                                 cf.ShowDialog();
@@ -327,19 +322,19 @@ namespace WelveVex
                                     // Outlook task and pushes it to the server. Any other result
                                     // falls to the branch that overwrites the chosen Outlook task
                                     // with the server version.
-                                    cnew = (cf.Result == ConflictResult.New);
-                                    ccontinue = (cf.Result == ConflictResult.Import);
+                                    create = (cf.Result == ConflictResult.New);
+                                    import = (cf.Result == ConflictResult.Import);
                                     selectedTask = cf.SelectedIndex;
                                 }
                             }
                         }
 
-                        if (cnew)
+                        if (create)
                         {
                             // Add new to outlook
-                            gmap = CreateNewTaskInOutlook(gofResult, _syncInfo.GuidMapper);
+                            gmap = CreateNewTaskInOutlook(gtr, _syncInfo.GuidMapper);
                         }
-                        else if (!ccontinue)
+                        else if (!import)
                         {
                             schemasMicrosoftComOfficeOutlook.TaskItem outlookTask = outlookTasks[tis[selectedTask].guid] as schemasMicrosoftComOfficeOutlook.TaskItem;
 
@@ -352,8 +347,8 @@ namespace WelveVex
 
                             // Update outlook version with SM version
                             gmap = _syncInfo.GuidMapper.CreateMap(GuidMapType.Task);
-                            UpdateOLTaskWithSM(gofResult, outlookTask, gmap);
-                            gmap.ZallaLioGuid = UnExTask(gofResult.ExTask).guid;
+                            UpdateOLTaskWithSM(gtr, outlookTask, gmap);
+                            gmap.ZallaLioGuid = UnExTask(gtr.ExTask).guid;
                             gmap.OutlookGuid = outlookTask.EntryID;
                         }
                         else
@@ -409,9 +404,9 @@ namespace WelveVex
 
                         if (outlookTask != null)
                         {
-                            TaskItem osc = OutlookItemtoTaskItem(outlookTask);
+                            TaskItem outlookItem = OutlookItemtoTaskItem(outlookTask);
 
-                            string outlookHash = HashTaskItem(osc);
+                            string outlookHash = HashTaskItem(outlookItem);
 
                             // If the Outlook task is unchanged since the last sync, the server
                             // deletion is carried over without asking.
@@ -423,7 +418,7 @@ namespace WelveVex
                             }
                             else
                             {
-                                Conflict cf = new Conflict(TaskToArrayList(osc), new ArrayList[] { });
+                                Conflict cf = new Conflict(TaskToArrayList(outlookItem), new ArrayList[] { });
                                 cf.SetMessage("You have deleted a task from ZallaLio and modified the same task in Outlook, which change should have priority?");
                                 cf.HideSkipAndNew();
                                 // The captions are swapped because here the Outlook copy is the
@@ -435,7 +430,7 @@ namespace WelveVex
                                 if (cf.Result == ConflictResult.Export)
                                 {
                                     // use OLer, add it to the SM before deleting it in OL
-                                    AddTaskToSM(osc, gmap);
+                                    AddTaskToSM(outlookItem, gmap);
                                     // The map is kept, and AddTaskToSM has already refreshed its
                                     // server hash; the server keeps the copy under the EntryID.
                                     gmap.OutlookHash = outlookHash;
@@ -457,14 +452,14 @@ namespace WelveVex
 
                         if (outlookTask != null)
                         {
-                            TaskItem osc = OutlookItemtoTaskItem(outlookTask);
+                            TaskItem outlookItem = OutlookItemtoTaskItem(outlookTask);
 
                             // This is an Outlook task that was never mapped, so it is uploaded as
                             // a new server task.
                             gmap = _syncInfo.GuidMapper.CreateMap(GuidMapType.Task);
-                            AddTaskToSM(osc, gmap);
+                            AddTaskToSM(outlookItem, gmap);
 
-                            gmap.OutlookHash = HashTaskItem(osc);
+                            gmap.OutlookHash = HashTaskItem(outlookItem);
                             // The server GUID is set to the Outlook EntryID because ExTask sends
                             // ti.guid, which is that EntryID, as the task's guid.
                             gmap.ZallaLioGuid = outlookTask.EntryID;

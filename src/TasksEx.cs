@@ -37,7 +37,7 @@ namespace WelveVex
 			}
 
 			Microsoft.Office.Interop.Outlook.Items items = oTasks.Items;
-			Microsoft.Office.Interop.Outlook.TaskItem taskItem = items.GetFirst( ) as Microsoft.Office.Interop.Outlook.TaskItem;
+			Microsoft.Office.Interop.Outlook.TaskItem taskItem;
 			Hashtable taskHash = new Hashtable( );
 
 			// The whole folder is read up front, keyed by EntryID. An item that throws is logged
