@@ -41,7 +41,7 @@ namespace WelveVex
     public static IZallaLioServer CreateServer(Uri serverAddress)
     {
       ServiceWrapper service = new ServiceWrapper(serverAddress);
-      string serverVersion = string.Empty;
+      string serverVersion;
       try
       {
         serverVersion = service.Service.VersionNumber();
